@@ -1,0 +1,73 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.Networking;
+
+
+public class LoadImage : MonoBehaviour
+{
+    string WebUrl;
+    Texture2D tex;
+    WWW Link;
+    void Start()
+    {
+        StartCoroutine(LoadImageInternet());
+        StartCoroutine(GetTextLInk());
+        StartCoroutine(GetTextBool());
+        Analytics.init();
+    }
+    IEnumerator LoadImageInternet()
+    {
+        if(Application.internetReachability != NetworkReachability.NotReachable)
+        {
+            WebUrl = "http://203.0.113.10/unity-ads/api/getAdImg?id=1";
+            tex = new Texture2D(4, 4, TextureFormat.DXT1, false);
+            Link = new WWW(WebUrl);
+            yield return Link;
+            Link.LoadImageIntoTexture(tex);
+            GameManager.Instance.texture = tex;
+            Analytics.LogEvent("Images loaded", "Images Loaded", 1);
+        }
+
+    }
+
+    IEnumerator GetTextLInk()
+    {
+        if(Application.internetReachability != NetworkReachability.NotReachable)
+        {
+            UnityWebRequest www = UnityWebRequest.Get("http://203.0.113.10/unity-ads/api/getAdPs?id=1");
+            yield return www.SendWebRequest();
+
+            if(www.isNetworkError || www.isHttpError) {
+                Debug.Log(www.error);
+            }
+            else
+            {
+                GameManager.Instance.link = www.downloadHandler.text;
+                Debug.Log(www.downloadHandler.text);
+                Analytics.LogEvent("Game URL is ", GameManager.Instance.link, 1);
+            }
+        }
+
+    }
+    IEnumerator GetTextBool()
+    {
+        if(Application.internetReachability != NetworkReachability.NotReachable)
+        {
+            UnityWebRequest www = UnityWebRequest.Get("http://203.0.113.10/unity-ads/api/getAdStatus?id=1");
+            yield return www.SendWebRequest();
+
+            if(www.isNetworkError || www.isHttpError) {
+                Debug.Log(www.error);
+            }
+            else
+            {
+                Debug.Log(www.downloadHandler.text);
+                GameManager.Instance.boolyesno = www.downloadHandler.text;
+            }
+        }
+
+    }
+
+}

@@ -1,0 +1,140 @@
+using UnityEngine;
+using UnityEngine.Advertisements;
+using EasyMobile;
+
+
+public class TsAdsManager : MonoBehaviour
+{
+
+    [Header("Google Ad Id's")]
+    public string PSUnityID = string.Empty;
+    public string PSVungleAd = string.Empty;
+    public string PSPlacementID = string.Empty;
+    public string GooglePackage = string.Empty;
+
+    [Header("Apple Ad Id's")]
+    public string APUnityID = string.Empty;
+    public string ApVungleAd = string.Empty;
+    public string ApPlacementID = string.Empty;
+    public string AppleUrlLoc = string.Empty;
+
+    /// <summary>
+    /// The IDs are copied into statics so the static show methods can reach them without an
+    /// instance.
+    /// </summary>
+    [Space(20)]
+    static string AndroidUnityIDLoc = null;
+    static string IOSUnityIDLoc = null;
+
+    static string AndroidvungleIDLoc = null;
+    static string IOSvungleIDLoc = null;
+
+    static string Androidvungleplacement = null;
+    static string IOSvungleIDplacemnet = null;
+
+    static string GooglePackageLoc = null;
+    static string AppleUrl = null;
+
+    /// <summary>
+    /// This is static so the setup runs once per app session, even if this object is created again
+    /// on a later scene load.
+    /// </summary>
+    public static bool FirstTimeFlag = false;
+
+    void Start()
+    {
+        if (!FirstTimeFlag)
+        {
+            FirstTimeFlag = true;
+
+            // Only the Android-side fields are copied, and every lookup below uses the Android
+            // values.
+            AndroidUnityIDLoc = PSUnityID;
+            AndroidvungleIDLoc = PSVungleAd;
+            Androidvungleplacement = PSPlacementID;
+            GooglePackageLoc = GooglePackage;
+
+            ShowBanner();
+            InitializeUnityAds();
+            InitializevungleAds();
+
+            // An interstitial is loaded up front so that showFb, called from SelectionScene.Start,
+            // has one to show.
+            Advertising.LoadInterstitialAd(InterstitialAdNetwork.AudienceNetwork, AdPlacement.Default);
+        }
+    }
+
+    public static void ShowBanner()
+    {
+        Advertising.ShowBannerAd(BannerAdNetwork.AudienceNetwork, BannerAdPosition.Top, BannerAdSize.SmartBanner);
+    }
+
+    public static void HideBanner()
+    {
+        Advertising.HideBannerAd(BannerAdNetwork.AudienceNetwork, AdPlacement.Default);
+    }
+
+    #region UnityAds_Methods
+
+    public void InitializeUnityAds()
+    {
+        string gameID = null;
+
+        gameID = AndroidUnityIDLoc;
+
+        // On platforms where Unity Ads is not supported, initialisation is skipped.
+        if (Advertisement.isSupported)
+        {
+            Advertisement.Initialize(gameID);
+        }
+    }
+
+    public void InitializevungleAds()
+    {
+        string gameID = null;
+
+        gameID = AndroidvungleIDLoc;
+        Debug.Log("gameidf" + gameID);
+
+        Vungle.init(gameID);
+    }
+
+    public static void showvungleAds()
+    {
+        string gameID = null;
+
+        gameID = Androidvungleplacement;
+        Debug.Log("gameidP" + gameID);
+
+        // This takes the placement ID rather than the app ID passed to init.
+        Vungle.playAd(gameID);
+    }
+
+    public static void ShowUnityAd()
+    {
+        string gameID = null;
+
+        gameID = AndroidUnityIDLoc;
+
+        // Nothing happens if no Unity ad is ready yet.
+        if (Advertisement.IsReady())
+        {
+            Advertisement.Show();
+        }
+    }
+    #endregion
+    public static void showFb()
+    {
+        Advertising.ShowInterstitialAd(InterstitialAdNetwork.AudienceNetwork, AdPlacement.Default);
+    }
+
+    public static void RateUs()
+    {
+        // RateUs is ignored while the exit dialog flag is set.
+        if (!GameManager.Instance.b_ExitDialogEnable)
+        {
+            Application.OpenURL("market://details?id=" + GooglePackageLoc);
+        }
+    }
+
+}
