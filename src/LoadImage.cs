@@ -7,6 +7,8 @@ using UnityEngine.Networking;
 
 public class LoadImage : MonoBehaviour
 {
+    // The promo-image server's address; the three URLs below are made from it.
+    public string adServer = "http://203.0.113.10";
     string WebUrl;
     Texture2D tex;
     WWW Link;
@@ -21,7 +23,7 @@ public class LoadImage : MonoBehaviour
     {
         if(Application.internetReachability != NetworkReachability.NotReachable)
         {
-            WebUrl = "http://203.0.113.10/unity-ads/api/getAdImg?id=1";
+            WebUrl = adServer + "/unity-ads/api/getAdImg?id=1";
             tex = new Texture2D(4, 4, TextureFormat.DXT1, false);
             Link = new WWW(WebUrl);
             yield return Link;
@@ -36,7 +38,7 @@ public class LoadImage : MonoBehaviour
     {
         if(Application.internetReachability != NetworkReachability.NotReachable)
         {
-            UnityWebRequest www = UnityWebRequest.Get("http://203.0.113.10/unity-ads/api/getAdPs?id=1");
+            UnityWebRequest www = UnityWebRequest.Get(adServer + "/unity-ads/api/getAdPs?id=1");
             yield return www.SendWebRequest();
 
             if(www.isNetworkError || www.isHttpError) {
@@ -55,7 +57,7 @@ public class LoadImage : MonoBehaviour
     {
         if(Application.internetReachability != NetworkReachability.NotReachable)
         {
-            UnityWebRequest www = UnityWebRequest.Get("http://203.0.113.10/unity-ads/api/getAdStatus?id=1");
+            UnityWebRequest www = UnityWebRequest.Get(adServer + "/unity-ads/api/getAdStatus?id=1");
             yield return www.SendWebRequest();
 
             if(www.isNetworkError || www.isHttpError) {
