@@ -57,12 +57,12 @@ public static class Host
         switch (a[0])
         {
             case "wait": Wait(F(1)); break;
-            case "click": Click(a[1]); break;
+            case "click": Click(string.Join(" ", a.Skip(1))); break;
             case "tap": Tap(F(1), F(2)); break;
             case "drag": Drag(a.Skip(1).Select(s => float.Parse(s, CultureInfo.InvariantCulture)).ToArray()); break;
             case "key": Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), a[1])); Engine.Step(FrameTime); break;
             case "slide": Find<Slider>(a[1]).value = F(2); break;
-            case "show": Show(a[1]); break;
+            case "show": Show(string.Join(" ", a.Skip(1))); break;
             case "texts":
                 foreach (var t in All<Text>().Where(t => t.gameObject.activeInHierarchy)) Console.WriteLine(Path(t.transform) + " = " + t.text);
                 break;
