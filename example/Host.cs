@@ -35,6 +35,8 @@ public static class Host
         Engine.RegisterScene(1, "SelectionScene", SelectionSceneBuilder.Build);
         Engine.RegisterScene(2, "GamePlay", GameplaySceneBuilder.Build);
         Engine.LoadScene(0);
+        // Unity runs Start before it reads any input.
+        Engine.Step(FrameTime);
     }
 
     public static void Main()
@@ -145,7 +147,8 @@ public static class Host
                 .Select(f => f.Name + "=" + Format(f.GetValue(c)))
                 .Concat(c.GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly)
                     .Where(p => p.GetIndexParameters().Length == 0 && p.CanRead)
-                    .Select(p => p.Name + "=" + Format(p.GetValue(c))));
+                    .Select(p => p.Name + "=" + Format(p.GetValue(c))))
+                .Concat(c is Behaviour b ? new[] { "enabled=" + b.enabled } : new string[0]);
             Console.WriteLine("  " + c.GetType().Name + ": " + string.Join(", ", parts));
         }
     }
@@ -156,6 +159,7 @@ public static class Host
         {
             case null: return "null";
             case UnityEngine.Object o: return o == null ? "null" : o.name;
+            case UnityEngine.Events.UnityEventBase _: return "(event)";
             case string s: return "\"" + s + "\"";
             case IEnumerable e: return "[" + string.Join(", ", e.Cast<object>().Select(Format)) + "]";
             case float f: return f.ToString("0.###", CultureInfo.InvariantCulture);

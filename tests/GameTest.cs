@@ -27,6 +27,21 @@ public abstract class GameTest : IDisposable
         Host.Boot();
     }
 
+    /// <summary>Prefs the selection scene seeds on first launch: one washer and one dryer placed.</summary>
+    protected static readonly string[] Seeded =
+        { "washMachineAtPlace0 int 0", "dryingMachineAtPlace0 int 0", "miniGame1Count int 10", "miniGame2Count int 10" };
+
+    /// <summary>Loads the gameplay scene as a level button does, then presses Start.</summary>
+    protected void StartLevel(int level, int customers, int target, int seconds)
+    {
+        SelectionScene.selectedLevelNumber = level;
+        SelectionScene.numberOfCustomers = customers;
+        SelectionScene.TotalCashToEarn = target;
+        SelectionScene.TotalLevelTime = seconds;
+        LoadingScene.LoadScene(2);
+        Run("wait 0.5", "click StartButton", "wait 0.6");
+    }
+
     protected void Run(params string[] commands)
     {
         foreach (string c in commands) Host.Run(c);
