@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using static SceneKit;
@@ -155,7 +156,7 @@ public static class GameplaySceneBuilder
         // Floor tiles, then each station's standing point: the nearest tile below it.
         FloorTiles(world, -4.5f, 4.5f, -4f, -0.5f);
         FloorTiles(world, -4.5f, 4.5f, -13.5f, -7f);
-        foreach (TowardsItemMover station in Object_FindAll<TowardsItemMover>(world))
+        foreach (TowardsItemMover station in world.GetComponentsInChildren<TowardsItemMover>())
             station.myStandingPoint = NearestTile(station.transform.position + new Vector3(0, -0.75f, 0));
 
         // Workers and their instructors.
@@ -167,12 +168,6 @@ public static class GameplaySceneBuilder
         Customers(world, desk0, desk1);
         MiniGamesBuilder.Build(main, bottom);
         main.tutorialObject = Tutorial(world, top, bottom, main, desk0, desk1, belt1, belt3, washer, dryer, ironing, packing, belt2, finalPoint);
-    }
-
-    static IEnumerable<T> Object_FindAll<T>(Transform root) where T : Component
-    {
-        foreach (var go in Engine.Objects)
-            if (go.transform.root == root && go.GetComponent<T>() != null) yield return go.GetComponent<T>();
     }
 
     static TowardsItemMover Station(string name, string tag, Transform parent, float x, float y, float z = -1)
@@ -233,17 +228,8 @@ public static class GameplaySceneBuilder
         }
     }
 
-    static TurnToWall NearestTile(Vector3 p)
-    {
-        TurnToWall best = null;
-        foreach (TurnToWall t in tiles)
-        {
-            Vector3 d = t.transform.position - p;
-            d.z = 0;
-            if (best == null || d.magnitude < Vector3.Distance(new Vector3(best.transform.position.x, best.transform.position.y, p.z), p)) best = t;
-        }
-        return best;
-    }
+    static TurnToWall NearestTile(Vector3 p) =>
+        tiles.OrderBy(t => new Vector2(t.transform.position.x - p.x, t.transform.position.y - p.y).magnitude).First();
 
     static InstructorScript Worker(string name, Transform parent, float x, float y, float cameraY, GameObject countCircle)
     {
