@@ -71,7 +71,7 @@ namespace UnityEngine
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX, flipY;
+        public bool flipX;
 
         /// <summary>The sprite's rectangle (pixels / 100) placed by the transform; zero depth.</summary>
         public Bounds bounds => sprite == null ? new Bounds(transform.position, Vector3.zero)
@@ -278,10 +278,8 @@ namespace UnityEngine
         public static bool HasKey(string key) => Values.ContainsKey(key);
         public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
         public static float GetFloat(string key, float defaultValue = 0) => Values.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
-        public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
         public static void SetInt(string key, int value) => Set(key, value);
         public static void SetFloat(string key, float value) => Set(key, value);
-        public static void SetString(string key, string value) => Set(key, value);
         /// <summary>Every key and value, as the host's prefs command lists them.</summary>
         public static IEnumerable<KeyValuePair<string, object>> All => Values.OrderBy(kv => kv.Key, StringComparer.Ordinal);
     }

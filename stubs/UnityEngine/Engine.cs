@@ -293,11 +293,10 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; internal set; }
         public static float timeScale { get; set; } = 1;
         public static float time => (float)timeD;
-        public static float realtimeSinceStartup => (float)realtimeD;
         public static int frameCount { get; internal set; }
     }
 
-    public enum KeyCode { None, Escape, Space, Return, Backspace, Mouse0 }
+    public enum KeyCode { None, Escape }
 
     public static class Input
     {
@@ -340,8 +339,6 @@ namespace UnityEngine.SceneManagement
 
 namespace UnityEngine.Assertions
 {
-    public static class Assert
-    {
-        public static void IsTrue(bool condition) { if (!condition) Debug.LogError("Assertion failed"); }
-    }
+    /// <summary>InstructorScript imports this namespace and calls nothing in it.</summary>
+    public static class Assert { }
 }

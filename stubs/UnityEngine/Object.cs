@@ -78,7 +78,6 @@ namespace UnityEngine
         public GameObject gameObject => this;
         public bool activeSelf => activeSelfFlag;
         public bool activeInHierarchy => !destroyed && activeSelfFlag && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
-        public bool CompareTag(string t) => tag == t;
 
         public void SetActive(bool value)
         {
@@ -149,7 +148,6 @@ namespace UnityEngine
         public Component GetComponent(Type type) => gameObjectRef.GetComponent(type);
         public T GetComponentInChildren<T>() => gameObjectRef.GetComponentInChildren<T>();
         public T[] GetComponentsInChildren<T>() => gameObjectRef.GetComponentsInChildren<T>();
-        public bool CompareTag(string t) => gameObjectRef.tag == t;
     }
 
     public class Behaviour : Component
@@ -173,11 +171,10 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
-        public void StopAllCoroutines() => Engine.coroutines.RemoveAll(c => c.owner == this);
         public static void print(object message) => Debug.Log(message);
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform parentRef;
         internal readonly List<Transform> children = new List<Transform>();
@@ -222,12 +219,8 @@ namespace UnityEngine
             set => localRotation = parentRef != null ? Quaternion.Inverse(parentRef.rotation) * value : value;
         }
 
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-        public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
         public Vector3 lossyScale => parentRef != null ? Vector3.Scale(parentRef.lossyScale, localScale) : localScale;
         public Vector3 right => rotation * Vector3.right;
-        public Vector3 up => rotation * Vector3.up;
-        public Vector3 forward => rotation * Vector3.forward;
 
         public Vector3 TransformPoint(Vector3 p)
         {
@@ -258,8 +251,6 @@ namespace UnityEngine
             }
             return t;
         }
-
-        public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
     }
 
     /// <summary>Handle of a running coroutine, as StartCoroutine returns it.</summary>
