@@ -228,8 +228,8 @@ namespace UnityEngine
                 if (y is IEnumerator nested && !(y is CustomYieldInstruction)) { co.stack.Push(nested); continue; }
                 co.waitingOn = y;
                 co.startFrame = Time.frameCount;
-                if (y is WaitForSeconds w) co.resumeAt = (float)(Time.timeD + w.seconds);
-                if (y is WaitForSecondsRealtime r) co.resumeAt = (float)(Time.realtimeD + r.seconds);
+                if (y is WaitForSeconds w) co.resumeAt = Time.timeD + w.seconds;
+                if (y is WaitForSecondsRealtime r) co.resumeAt = Time.realtimeD + r.seconds;
                 return;
             }
         }

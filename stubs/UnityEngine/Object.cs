@@ -259,7 +259,7 @@ namespace UnityEngine
         internal MonoBehaviour owner;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object waitingOn;
-        internal float resumeAt;
+        internal double resumeAt;
         internal int startFrame;
         internal bool done;
     }
