@@ -288,11 +288,13 @@ public class MainScript : MonoBehaviour
 
     public void ReplayThisLevel()
     {
+        Time.timeScale = 1.0f;
         LoadingScene.LoadScene(2);
     }
 
     public void GoToSelectionSceneButton()
     {
+        Time.timeScale = 1.0f;
         LoadingScene.LoadScene(1);
     }
 }

@@ -84,25 +84,6 @@ public class GameplayTests : GameTest
     }
 
     [Fact]
-    public void AnOrderIsServedThroughBothScreens()
-    {
-        Boot(Seeded);
-        StartLevel(2, 3, 60, 240);
-        Run("wait 7");
-        var bucket = DeskBucket();
-        Assert.Equal(new[] { "WashingMachine", "DryerMachine" }, bucket.arrayOfOrderListToDo);
-        var customer = bucket.personWhosOrder;
-        ServeWashAndDry();
-        Assert.Empty(bucket.arrayOfOrderListToDo);
-        Assert.True(bucket.isPassThroughtPackingMachine);
-        Assert.Equal(20, bucket.valueOfThisBucket);
-        Assert.Equal("20", Find<Text>("CoinCount").text);
-        Assert.Equal("1 / 3", Find<Text>("CustomerCount").text);
-        Run("wait 3");
-        Assert.False(customer.activeSelf);
-    }
-
-    [Fact]
     public void StationsRefuseABucketWhoseNextTaskIsAnother()
     {
         Boot(Seeded);
@@ -133,11 +114,15 @@ public class GameplayTests : GameTest
     {
         Boot(Seeded);
         StartLevel(2, 3, 60, 240);
-        Run("wait 7", "tap -1.02 -0.03", "tap 0.6 -3.6", "wait 4");
-        var bucket = Find<TowardsItemMover>("DeliveryPoint (3)").bucketObject.GetComponent<OrderController>();
-        bucket.isPassThroughtPackingMachine = true;
-        Run("tap 0.6 -3.6", "tap -2.75 -1.05", "wait 5");
+        Run("wait 7");
+        var bucket = DeskBucket();
+        // Packed with washing and drying still to do.
+        Run("tap -1.02 -0.03", "tap 2.24 -2.02", "wait 7", "click DownButton", "tap -2.31 -7.94", "tap -4 -10.95", "wait 8",
+            "click UpButton", "tap -1.83 -2.81", "tap -2.75 -1.05", "wait 8");
+        Assert.True(bucket.isPassThroughtPackingMachine);
+        Assert.NotEmpty(bucket.arrayOfOrderListToDo);
         Assert.False(Worker("Worker_Top").hasBox);
+        Assert.False(bucket.personWhosOrder.activeSelf);
         Assert.Equal("0", Find<Text>("CoinCount").text);
         Assert.Equal("3", Find<Text>("CustomerCount").text);
     }
@@ -147,17 +132,26 @@ public class GameplayTests : GameTest
     {
         Boot(Seeded);
         StartLevel(2, 3, 60, 240);
-        Run("click DownButton");
+        // A route queued on the top screen goes on while the bottom one is shown, and back.
+        Run("wait 7", "tap -1.02 -0.03", "tap 0.6 -3.6", "click DownButton");
         Assert.Equal(-10f, Camera.main.transform.position.y);
         Assert.Equal("Worker_Bottom", MainScript.instance.currentPlayer.name);
         Assert.True(Top().stop);
         Assert.False(EasyMobile.Advertising.IsBannerShown);
         Assert.Null(Find("DownButton"));
-        Run("click UpButton");
+        Run("wait 6");
+        Assert.Empty(Top().arrayOfPathsToGo);
+        Assert.NotNull(Find<TowardsItemMover>("DeliveryPoint (3)").bucketObject);
+        Run("tap -4 -10.95", "tap 0.77 -10.78", "click UpButton");
         Assert.Equal(0f, Camera.main.transform.position.y);
         Assert.Equal("Worker_Top", MainScript.instance.currentPlayer.name);
         Assert.False(Top().stop);
         Assert.True(EasyMobile.Advertising.IsBannerShown);
+        Run("wait 8");
+        var bottom = Find<InstructorScript>("Worker_Bottom Instructor");
+        Assert.Empty(bottom.arrayOfPathsToGo);
+        Vector3 washer = Find<TowardsItemMover>("WashingMachine").myStandingPoint.transform.position;
+        Assert.Equal((washer.x, washer.y), (Worker("Worker_Bottom").transform.position.x, Worker("Worker_Bottom").transform.position.y));
     }
 
     [Fact]
@@ -188,8 +182,15 @@ public class GameplayTests : GameTest
         Boot(Seeded.Concat(new[] { "coins int 100" }).ToArray());
         StartLevel(2, 1, 20, 240);
         Run("wait 7");
+        var bucket = DeskBucket();
+        Assert.Equal(new[] { "WashingMachine", "DryerMachine" }, bucket.arrayOfOrderListToDo);
+        var customer = bucket.personWhosOrder;
         ServeWashAndDry();
+        Assert.Empty(bucket.arrayOfOrderListToDo);
+        Assert.True(bucket.isPassThroughtPackingMachine);
+        Assert.Equal(20, bucket.valueOfThisBucket);
         Run("wait 3");
+        Assert.False(customer.activeSelf);
         Assert.NotNull(Find("WinningPage"));
         Assert.Equal("120", Find<Text>("WinningPage/TotalCoinsText").text);
         Assert.Equal("20", Find<Text>("WinningPage/EarnedScoreText").text);
@@ -239,9 +240,11 @@ public class GameplayTests : GameTest
         Assert.Equal(GameState.Playing, GamePlay.instance.GameStates);
         Run("click PauseButton", "click PausePage/ReplayButton", "wait 0.1");
         Assert.Equal(2, Engine.CurrentScene);
-        Run("wait 0.5", "click StartButton", "wait 0.6", "click PauseButton", "click PausePage/LevelsButton", "wait 0.1");
+        Run("wait 0.5", "click StartButton", "wait 0.6");
+        Assert.Equal(GameState.Playing, GamePlay.instance.GameStates);
+        Run("click PauseButton", "click PausePage/LevelsButton", "wait 0.1");
         Assert.Equal(1, Engine.CurrentScene);
-        Assert.Equal(0f, Time.timeScale);
+        Assert.Equal(1f, Time.timeScale);
     }
 
     [Fact]

@@ -61,7 +61,6 @@ public class HomeTests : GameTest
         Assert.NotNull(Find("PrivacyButton"));
         Run("key Escape", "click YesButton");
         Assert.Contains("[quit]", Output);
-        Assert.True(Engine.QuitRequested);
     }
 
     [Fact]

@@ -1,13 +1,12 @@
-using System.Linq;
-using System.Reflection;
+using System;
 using UnityEngine;
 using Xunit;
 
 /// <summary>Job 25: the level-1 lesson, each step taking only its own tap.</summary>
 public class LessonTests : GameTest
 {
-    static int Step() => (int)typeof(TutorialScript).GetField("touchCount", BindingFlags.Instance | BindingFlags.NonPublic)
-        .GetValue(Object.FindObjectOfType<TutorialScript>());
+    /// <summary>The lesson step whose dialog is shown.</summary>
+    static int Step() => Array.FindIndex(UnityEngine.Object.FindObjectOfType<TutorialScript>().arrayOfDialog, d => d.activeSelf);
 
     const string IronOverCreases = "drag 4.5 -12.5 -1.5 -9 -1.5 -9 -1.5 -9 0 -9 0 -9 0 -9 1.5 -9 1.5 -9 1.5 -9 0.8 -10.4 0.8 -10.4 0.8 -10.4 -0.8 -10.4 -0.8 -10.4 -0.8 -10.4";
 
@@ -39,7 +38,7 @@ public class LessonTests : GameTest
         Run("tap -1.83 -2.81", "wait 2");
         Assert.Equal(12, Step());
         Run("tap -2.75 -1.05", "wait 6");
-        Assert.Null(Object.FindObjectOfType<TutorialScript>());
+        Assert.Null(UnityEngine.Object.FindObjectOfType<TutorialScript>());
         Assert.Equal("1 / 1", MainScript.instance.customerCountText.text);
         Assert.NotNull(Find("WinningPage"));
         Assert.Equal(1, PlayerPrefs.GetInt("Level1"));

@@ -41,22 +41,31 @@ public class MiniGameTests : GameTest
     static readonly string Sponge = D(new[] { 5.5f, -2.85f, -0.2f, -1.6f, 3.8f, -1.2f }, 3.3f, -1, 4.3f, -1.4f, 11); // dip, spread
     static readonly string Towel = D(new[] { 5.5f, -3.95f, 3.8f, -1.2f }, 3.3f, -1, 4.3f, -1.4f, 11);
 
-    MiniGame_IronRepairing OpenIronRepair()
+    /// <summary>
+    /// Level 1's lesson takes its wash, dry and ironing order to the ironing station, which with
+    /// miniGame1Count at 1 opens the repair instead of the ironing.
+    /// </summary>
+    MiniGame_IronRepairing IronRepairFromTheLesson()
     {
-        // The ironing route (wash, dry, then an order that holds ironing) is too long for a test:
-        // opened as InstructorScript does when miniGame1Count reaches 0.
-        main.MiniGame1.SetActive(true);
-        Run("wait 0.5");
+        Boot("washMachineAtPlace0 int 0", "dryingMachineAtPlace0 int 0", "miniGame1Count int 1", "miniGame2Count int 10");
+        Run("wait 1", "click PlayButton", "wait 2", "click Level1Button", "wait 2", "click StartButton", "wait 6.6",
+            "tap -1.02 -0.03", "wait 2", "tap 2.24 -2.02", "wait 2", "tap 3.31 1.53", "wait 3.5", "tap -2.31 -7.94", "wait 3.5",
+            "tap 0.77 -10.78", "wait 11", "tap 0.77 -10.78", "wait 11", "tap 0.01 -8", "wait 11", "tap 0.01 -8", "wait 11",
+            "tap -2.17 -12.39", "wait 2");
+        main = MainScript.instance;
         return main.MiniGame1.GetComponent<MiniGame_IronRepairing>();
     }
 
     [Fact]
     public void IronRepairRunsAllStagesThenPlayResumes()
     {
-        Play(true);
-        var g = OpenIronRepair();
+        var g = IronRepairFromTheLesson();
         Transform iron = g.ironRenderer.transform;
         SpriteRenderer paste = iron.Find("PasteOnIron").GetComponent<SpriteRenderer>();
+        Assert.True(main.MiniGame1.activeSelf);
+        Assert.False(main.ironMiniGame.activeSelf);
+        Assert.InRange(PlayerPrefs.GetInt("miniGame1Count"), 30, 39);
+        Assert.InRange(PlayerPrefs.GetInt("miniGame2Count"), 30, 39);
         Assert.Equal(GameState.Pause, GamePlay.instance.GameStates);
         Assert.False(main.topGUIBar.activeSelf);
 
@@ -84,7 +93,9 @@ public class MiniGameTests : GameTest
     public void StagesWaitForTheOneBefore()
     {
         Play(true);
-        var g = OpenIronRepair();
+        main.MiniGame1.SetActive(true); // opened directly: the way the game opens it is shown in the test above
+        Run("wait 0.5");
+        var g = main.MiniGame1.GetComponent<MiniGame_IronRepairing>();
         SpriteRenderer paste = g.ironRenderer.transform.Find("PasteOnIron").GetComponent<SpriteRenderer>();
         string spoon = D(5.6f, 2.2f, -0.2f, -1.7f, 0, -0.8f, 0.3f, -0.8f), sponge = D(6.6f, -2.85f, -0.2f, -1.6f, 3.8f, -1.2f, 3.3f, -1);
         string towel = D(6.6f, -3.95f, 3.8f, -1.2f, 3.3f, -1, 4.3f, -1.4f);

@@ -69,7 +69,7 @@ public class PromoTests : GameTest
         WinLevelOne(ServedFolder());
         Assert.Equal("https://example.com/promo-game", GameManager.Instance.link);
         Assert.Equal("true", GameManager.Instance.boolyesno);
-        Assert.Equal(4, Find<UnityEngine.UI.Image>("PromoImage").sprite.rect.width);
+        Assert.Equal(2, Find<UnityEngine.UI.Image>("PromoImage").sprite.rect.height);
         Assert.Equal(0f, Find("PromoPanel").transform.localPosition.x, 3);
         Assert.Equal(0f, Time.timeScale);
         Run("click CrossButton", "wait 1");

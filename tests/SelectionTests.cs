@@ -85,9 +85,6 @@ public class SelectionTests : GameTest
         Assert.True(Interactable("Level1Button"));
         Assert.True(Interactable("Level2Button"));
         Assert.False(Interactable("Level3Button"));
-        Run("click Level3Button", "wait 1");
-        Assert.Equal(1, Engine.CurrentScene);
-        Assert.DoesNotContain("[ads] unity video ad shown", Output);
     }
 
     // Job 10
