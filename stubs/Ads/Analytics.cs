@@ -1,19 +1,12 @@
 // Stand-in for the game's analytics SDK (the global-namespace Analytics class, not Unity's
-// UnityEngine.Analytics). Nothing is sent anywhere: it only keeps whether it was initialised and
-// prints each event, one line each.
+// UnityEngine.Analytics). Nothing is sent anywhere: it only prints each event, one line each.
 using System;
 
 /// <summary>Event logging: category / action / value.</summary>
 public static class Analytics
 {
-    private static bool initialized;
-
-    /// <summary>True once init was called.</summary>
-    public static bool IsInitialized { get { return initialized; } }
-
     public static void init()
     {
-        initialized = true;
     }
 
     public static void LogEvent(string category, string action, int value)
@@ -21,9 +14,8 @@ public static class Analytics
         Console.WriteLine("[analytics] " + category + " / " + action + " / " + value);
     }
 
-    /// <summary>Clears all state: not initialised.</summary>
+    /// <summary>Clears all state (it keeps none).</summary>
     public static void Reset()
     {
-        initialized = false;
     }
 }

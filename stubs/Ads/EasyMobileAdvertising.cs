@@ -20,43 +20,26 @@ namespace EasyMobile
     /// <summary>Where a banner sits on the screen.</summary>
     public enum BannerAdPosition
     {
-        Top,
-        Bottom
+        Top
     }
 
-    /// <summary>A banner size, known by its name.</summary>
+    /// <summary>A banner size; only SmartBanner exists.</summary>
     public class BannerAdSize
     {
-        public static readonly BannerAdSize SmartBanner = new BannerAdSize("SmartBanner");
+        public static readonly BannerAdSize SmartBanner = new BannerAdSize();
 
-        public string Name { get; private set; }
-
-        public BannerAdSize(string name)
+        private BannerAdSize()
         {
-            Name = name;
-        }
-
-        public override string ToString()
-        {
-            return Name;
         }
     }
 
-    /// <summary>An ad placement, known by its name.</summary>
+    /// <summary>An ad placement; only Default exists.</summary>
     public class AdPlacement
     {
-        public static readonly AdPlacement Default = new AdPlacement("Default");
+        public static readonly AdPlacement Default = new AdPlacement();
 
-        public string Name { get; private set; }
-
-        public AdPlacement(string name)
+        private AdPlacement()
         {
-            Name = name;
-        }
-
-        public override string ToString()
-        {
-            return Name;
         }
     }
 
@@ -72,12 +55,6 @@ namespace EasyMobile
 
         /// <summary>True while a banner is on screen.</summary>
         public static bool IsBannerShown { get { return bannerShown; } }
-
-        /// <summary>Where the banner was last shown (meaningful while IsBannerShown).</summary>
-        public static BannerAdPosition BannerPosition { get { return bannerPosition; } }
-
-        /// <summary>True when an interstitial is loaded and waiting to be shown.</summary>
-        public static bool IsInterstitialLoaded { get { return interstitialLoaded; } }
 
         public static void ShowBannerAd(BannerAdNetwork network, BannerAdPosition position, BannerAdSize size)
         {

@@ -9,21 +9,13 @@ namespace UnityEngine.Advertisements
     public static class Advertisement
     {
         private static bool initialized;
-        private static string gameId;
 
         /// <summary>Unity Ads counts as supported on this platform.</summary>
         public static bool isSupported { get { return true; } }
 
-        /// <summary>True once Initialize was called.</summary>
-        public static bool IsInitialized { get { return initialized; } }
-
-        /// <summary>The game ID passed to Initialize (null before).</summary>
-        public static string GameId { get { return gameId; } }
-
         public static void Initialize(string gameId)
         {
             initialized = true;
-            Advertisement.gameId = gameId;
             Console.WriteLine("[ads] unity ads initialised " + gameId);
         }
 
@@ -43,11 +35,10 @@ namespace UnityEngine.Advertisements
             Console.WriteLine("[ads] unity video ad shown");
         }
 
-        /// <summary>Clears all state: not initialised, no game ID.</summary>
+        /// <summary>Clears all state: not initialised.</summary>
         public static void Reset()
         {
             initialized = false;
-            gameId = null;
         }
     }
 }

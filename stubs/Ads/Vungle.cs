@@ -6,18 +6,10 @@ using System;
 public static class Vungle
 {
     private static bool initialized;
-    private static string appId;
-
-    /// <summary>True once init was called.</summary>
-    public static bool IsInitialized { get { return initialized; } }
-
-    /// <summary>The app ID passed to init (null before).</summary>
-    public static string AppId { get { return appId; } }
 
     public static void init(string appId)
     {
         initialized = true;
-        Vungle.appId = appId;
         Console.WriteLine("[ads] vungle initialised " + appId);
     }
 
@@ -31,10 +23,9 @@ public static class Vungle
         Console.WriteLine("[ads] vungle ad " + placementId);
     }
 
-    /// <summary>Clears all state: not initialised, no app ID.</summary>
+    /// <summary>Clears all state: not initialised.</summary>
     public static void Reset()
     {
         initialized = false;
-        appId = null;
     }
 }

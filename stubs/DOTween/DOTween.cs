@@ -12,7 +12,7 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    public enum Ease { Linear, InQuad, OutQuad, InOutQuad, OutBack, OutBounce }
+    public enum Ease { OutQuad, OutBack, OutBounce }
 
     /// <summary>Which single axis a vector tween writes (None: all of them).</summary>
     public enum AxisConstraint { None, X, Y, Z }
@@ -100,9 +100,6 @@ namespace DG.Tweening
             if (t >= 1f) return 1f;
             switch (ease)
             {
-                case Ease.Linear: return t;
-                case Ease.InQuad: return t * t;
-                case Ease.InOutQuad: return t < 0.5f ? 2f * t * t : 1f - 2f * (1f - t) * (1f - t);
                 case Ease.OutBack: { const float s = 1.70158f; float u = t - 1f; return u * u * ((s + 1f) * u + s) + 1f; }
                 case Ease.OutBounce:
                     if (t < 1f / 2.75f) return 7.5625f * t * t;

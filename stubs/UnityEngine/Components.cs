@@ -39,7 +39,7 @@ namespace UnityEngine
         public int width, height;
     }
 
-    public enum TextureFormat { ARGB32, RGBA32, RGB24, DXT1 }
+    public enum TextureFormat { DXT1 }
 
     public sealed class Texture2D : Texture
     {
@@ -49,13 +49,11 @@ namespace UnityEngine
 
     public sealed class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
         public float pixelsPerUnit => 100;
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) =>
-            new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture.name };
+            new Sprite { rect = rect, name = texture.name };
     }
 
     public class Material : Object { }
@@ -114,9 +112,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Collider collider { get; internal set; }
-        public Vector3 point { get; internal set; }
-        public float distance { get; internal set; }
-        public Transform transform => collider?.transform;
     }
 
     public struct LayerMask
@@ -141,7 +136,7 @@ namespace UnityEngine
                 {
                     if (!col.enabled || !Slab(origin, d, col.bounds, out float t) || t > maxDistance || t >= best) continue;
                     best = t;
-                    hitInfo = new RaycastHit { collider = col, distance = t, point = origin + d * t };
+                    hitInfo = new RaycastHit { collider = col };
                 }
             }
             return best != float.MaxValue;

@@ -49,7 +49,6 @@ namespace UnityEngine
         public static void Step(float dt)
         {
             Time.frameCount++;
-            Time.unscaledDeltaTime = dt;
             Time.deltaTime = dt * Time.timeScale;
             Time.timeD += Time.deltaTime;
             Time.realtimeD += dt;
@@ -59,7 +58,7 @@ namespace UnityEngine
                 if (b.awoken && !b.started && b.isActiveAndEnabled)
                 {
                     b.started = true;
-                    if (Send(b, "Start") is IEnumerator routine) StartCoroutine((MonoBehaviour)b, routine);
+                    Send(b, "Start");
                 }
             }
             foreach (var b in Behaviours()) if (b.started && b.isActiveAndEnabled && !b.destroyed) Send(b, "Update");
@@ -225,7 +224,6 @@ namespace UnityEngine
                     continue;
                 }
                 object y = top.Current;
-                if (y is IEnumerator nested && !(y is CustomYieldInstruction)) { co.stack.Push(nested); continue; }
                 co.waitingOn = y;
                 co.startFrame = Time.frameCount;
                 if (y is WaitForSeconds w) co.resumeAt = Time.timeD + w.seconds;
@@ -242,7 +240,6 @@ namespace UnityEngine
                 case WaitForSecondsRealtime _: return Time.realtimeD + 1e-5 >= co.resumeAt;
                 case CustomYieldInstruction c: return !c.keepWaiting;
                 case AsyncOperation a: return a.isDone;
-                case Coroutine other: return other.done;
                 default: return Time.frameCount > co.startFrame;
             }
         }
@@ -267,12 +264,9 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public class CustomYieldInstruction : IEnumerator
+    public class CustomYieldInstruction
     {
         public virtual bool keepWaiting => false;
-        public object Current => null;
-        public bool MoveNext() => keepWaiting;
-        public void Reset() { }
     }
 
     public sealed class WaitForSecondsRealtime : CustomYieldInstruction
@@ -290,9 +284,7 @@ namespace UnityEngine
     {
         internal static double timeD, realtimeD;
         public static float deltaTime { get; internal set; }
-        public static float unscaledDeltaTime { get; internal set; }
         public static float timeScale { get; set; } = 1;
-        public static float time => (float)timeD;
         public static int frameCount { get; internal set; }
     }
 

@@ -48,7 +48,6 @@ namespace UnityEngine
             return null;
         }
 
-        public static T Instantiate<T>(T original) where T : Object => Instantiate(original, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
             GameObject src = original as GameObject ?? (original as Component).gameObject;
@@ -64,9 +63,7 @@ namespace UnityEngine
         internal bool activeSelfFlag = true;
         internal bool keepOnLoad;
         public string tag = "Untagged";
-        public int layer;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;
@@ -145,7 +142,6 @@ namespace UnityEngine
         public override string name { get => gameObjectRef.name; set => gameObjectRef.name = value; }
         public string tag { get => gameObjectRef.tag; set => gameObjectRef.tag = value; }
         public T GetComponent<T>() => gameObjectRef.GetComponent<T>();
-        public Component GetComponent(Type type) => gameObjectRef.GetComponent(type);
         public T GetComponentInChildren<T>() => gameObjectRef.GetComponentInChildren<T>();
         public T[] GetComponentsInChildren<T>() => gameObjectRef.GetComponentsInChildren<T>();
     }
@@ -265,13 +261,12 @@ namespace UnityEngine
     }
 
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
+    [AttributeUsage(AttributeTargets.Field)] public class SpaceAttribute : Attribute { public SpaceAttribute(float height) { } }
     [AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
 
     /// <summary>
-    /// Instantiate's copy: the whole hierarchy, with public and [SerializeField] fields copied and
+    /// Instantiate's copy: the whole hierarchy, with public fields copied and
     /// references into the copied hierarchy pointed at the copies; lists and arrays are new.
     /// </summary>
     static class Cloner
@@ -299,7 +294,7 @@ namespace UnityEngine
 
         static GameObject CopyTree(GameObject src, Dictionary<Object, Object> map)
         {
-            var go = new GameObject(src.name) { tag = src.tag, layer = src.layer, activeSelfFlag = src.activeSelfFlag };
+            var go = new GameObject(src.name) { tag = src.tag, activeSelfFlag = src.activeSelfFlag };
             map[src] = go;
             map[src.transform] = go.transform;
             go.transform.localPosition = src.transform.localPosition;
@@ -330,8 +325,7 @@ namespace UnityEngine
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (f.IsInitOnly && !engineType) continue;
-                    bool serialized = f.IsPublic || f.IsDefined(typeof(SerializeField), false);
-                    if (!engineType && !serialized) continue;
+                    if (!engineType && !f.IsPublic) continue;
                     if (f.IsNotSerialized || f.Name == "awoken" || f.Name == "started") continue;
                     f.SetValue(to, Remap(f.GetValue(from), map));
                 }

@@ -17,7 +17,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) => listeners.Add(call);
-        public void RemoveAllListeners() => listeners.Clear();
         public void Invoke() { foreach (var l in listeners.ToArray()) l(); }
         internal override UnityEventBase Copy()
         {
@@ -31,7 +30,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) => listeners.Add(call);
-        public void RemoveAllListeners() => listeners.Clear();
         public void Invoke(T0 arg) { foreach (var l in listeners.ToArray()) l(arg); }
         internal override UnityEventBase Copy()
         {

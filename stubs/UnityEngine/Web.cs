@@ -51,9 +51,7 @@ namespace UnityEngine
         readonly Task<Http.Result> request;
         public WWW(string url) { request = Http.Get(url); }
         public override bool keepWaiting => Http.Wait(request) == null;
-        public string error => Http.Wait(request).error;
         public byte[] bytes => Http.Wait(request).bytes;
-        public string text => System.Text.Encoding.UTF8.GetString(bytes);
 
         /// <summary>Reads the PNG's width and height into the texture (no pixels are kept).</summary>
         public void LoadImageIntoTexture(Texture2D tex)
