@@ -12,7 +12,6 @@ namespace UnityEngine
 {
     public sealed class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5;
         float? aspectSet;
         public float aspect { get => aspectSet ?? (float)Screen.width / Screen.height; set => aspectSet = value; }
@@ -73,7 +72,7 @@ namespace UnityEngine
 
         /// <summary>The sprite's rectangle (pixels / 100) placed by the transform; zero depth.</summary>
         public Bounds bounds => sprite == null ? new Bounds(transform.position, Vector3.zero)
-            : Bounds.Around(transform, Vector3.zero, new Vector3(sprite.rect.width / sprite.pixelsPerUnit, sprite.rect.height / sprite.pixelsPerUnit, 0));
+            : Bounds.Around(transform, new Vector3(sprite.rect.width / sprite.pixelsPerUnit, sprite.rect.height / sprite.pixelsPerUnit, 0));
     }
 
     public sealed class SkinnedMeshRenderer : Renderer { }
@@ -86,27 +85,25 @@ namespace UnityEngine
 
     public sealed class BoxCollider : Collider
     {
-        public Vector3 center;
         public Vector3 size = Vector3.one;
-        public override Bounds bounds => Bounds.Around(transform, center, size);
+        public override Bounds bounds => Bounds.Around(transform, size);
     }
 
     public class Collider2D : Behaviour
     {
-        public Vector2 offset;
         public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
     }
 
     public sealed class BoxCollider2D : Collider2D
     {
         public Vector2 size = new Vector2(1, 1);
-        public override Bounds bounds => Bounds.Around(transform, offset, new Vector3(size.x, size.y, 0));
+        public override Bounds bounds => Bounds.Around(transform, new Vector3(size.x, size.y, 0));
     }
 
     public sealed class CircleCollider2D : Collider2D
     {
         public float radius = 0.5f;
-        public override Bounds bounds => Bounds.Around(transform, offset, new Vector3(radius * 2, radius * 2, 0));
+        public override Bounds bounds => Bounds.Around(transform, new Vector3(radius * 2, radius * 2, 0));
     }
 
     public struct RaycastHit

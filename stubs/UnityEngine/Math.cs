@@ -187,14 +187,14 @@ namespace UnityEngine
             return min.x <= o.max.x && max.x >= o.min.x && min.y <= o.max.y && max.y >= o.min.y && min.z <= o.max.z && max.z >= o.min.z;
         }
 
-        /// <summary>Axis-aligned box around the given local box corners placed by a transform.</summary>
-        internal static Bounds Around(Transform t, Vector3 localCenter, Vector3 localSize)
+        /// <summary>Axis-aligned box around the corners of a local box centred on a transform.</summary>
+        internal static Bounds Around(Transform t, Vector3 localSize)
         {
             Vector3 e = localSize / 2, lo = Vector3.zero, hi = Vector3.zero;
             for (int i = 0; i < 8; i++)
             {
                 var c = new Vector3((i & 1) == 0 ? -e.x : e.x, (i & 2) == 0 ? -e.y : e.y, (i & 4) == 0 ? -e.z : e.z);
-                Vector3 w = t.TransformPoint(localCenter + c);
+                Vector3 w = t.TransformPoint(c);
                 if (i == 0) { lo = w; hi = w; continue; }
                 lo = new Vector3(Math.Min(lo.x, w.x), Math.Min(lo.y, w.y), Math.Min(lo.z, w.z));
                 hi = new Vector3(Math.Max(hi.x, w.x), Math.Max(hi.y, w.y), Math.Max(hi.z, w.z));

@@ -326,7 +326,7 @@ namespace UnityEngine
                 {
                     if (f.IsInitOnly && !engineType) continue;
                     if (!engineType && !f.IsPublic) continue;
-                    if (f.IsNotSerialized || f.Name == "awoken" || f.Name == "started") continue;
+                    if (f.Name == "awoken" || f.Name == "started") continue;
                     f.SetValue(to, Remap(f.GetValue(from), map));
                 }
             }

@@ -87,7 +87,6 @@ namespace UnityEngine.UI
     {
         public class SliderEvent : UnityEvent<float> { }
         public SliderEvent onValueChanged = new SliderEvent();
-        public float minValue = 0, maxValue = 1;
         float current;
 
         public float value
@@ -95,7 +94,7 @@ namespace UnityEngine.UI
             get => current;
             set
             {
-                float v = Mathf.Clamp(value, minValue, maxValue);
+                float v = Mathf.Clamp01(value);
                 if (v == current) return;
                 current = v;
                 onValueChanged.Invoke(v);
