@@ -202,8 +202,7 @@ namespace UnityEngine
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            var co = new Coroutine { owner = owner };
-            co.stack.Push(routine);
+            var co = new Coroutine { owner = owner, routine = routine };
             Advance(co);
             if (!co.done) coroutines.Add(co);
             return co;
@@ -211,25 +210,15 @@ namespace UnityEngine
 
         static void Advance(Coroutine co)
         {
-            while (true)
-            {
-                IEnumerator top = co.stack.Peek();
-                bool more;
-                try { more = top.MoveNext(); }
-                catch (Exception e) { Debug.LogError(e); more = false; co.stack.Clear(); }
-                if (!more)
-                {
-                    if (co.stack.Count > 0) co.stack.Pop();
-                    if (co.stack.Count == 0) { co.done = true; return; }
-                    continue;
-                }
-                object y = top.Current;
-                co.waitingOn = y;
-                co.startFrame = Time.frameCount;
-                if (y is WaitForSeconds w) co.resumeAt = Time.timeD + w.seconds;
-                if (y is WaitForSecondsRealtime r) co.resumeAt = Time.realtimeD + r.seconds;
-                return;
-            }
+            bool more;
+            try { more = co.routine.MoveNext(); }
+            catch (Exception e) { Debug.LogError(e); more = false; }
+            if (!more) { co.done = true; return; }
+            object y = co.routine.Current;
+            co.waitingOn = y;
+            co.startFrame = Time.frameCount;
+            if (y is WaitForSeconds w) co.resumeAt = Time.timeD + w.seconds;
+            if (y is WaitForSecondsRealtime r) co.resumeAt = Time.realtimeD + r.seconds;
         }
 
         static bool Ready(Coroutine co)

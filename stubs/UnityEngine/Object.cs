@@ -253,7 +253,7 @@ namespace UnityEngine
     public sealed class Coroutine
     {
         internal MonoBehaviour owner;
-        internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        internal IEnumerator routine;
         internal object waitingOn;
         internal double resumeAt;
         internal int startFrame;
