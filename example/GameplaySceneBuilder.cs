@@ -13,8 +13,8 @@ using static SceneKit;
 /// </summary>
 public static class GameplaySceneBuilder
 {
-    /// <summary>Ray length the instructors and the lesson pass where a layer mask is expected.</summary>
-    const int RayLength = 256;
+    /// <summary>The layer of the stations and floor tiles, the only colliders the taps' rays hit.</summary>
+    const int ElementLayer = 8;
     const float Grid = 0.5f;
 
     static readonly List<Rect> stationFootprints = new List<Rect>();
@@ -174,6 +174,7 @@ public static class GameplaySceneBuilder
     {
         var go = Obj(name, parent, x, y, z);
         go.tag = tag;
+        go.layer = ElementLayer;
         Add<SpriteRenderer>(go).sprite = Blank(name, 0.8f, 0.8f);
         Box(go, 0.8f, 0.8f);
         var mover = Add<TowardsItemMover>(go);
@@ -222,6 +223,7 @@ public static class GameplaySceneBuilder
                 if (stationFootprints.Exists(r => x > r.x && x < r.x + r.width && y > r.y && y < r.y + r.height)) continue;
                 var tile = Obj("Tile " + x.ToString("0.0") + "," + y.ToString("0.0"), parent, x, y, 0);
                 tile.tag = "GridBox";
+                tile.layer = ElementLayer;
                 Box(tile, Grid, Grid);
                 tiles.Add(Add<TurnToWall>(tile));
             }
@@ -248,7 +250,7 @@ public static class GameplaySceneBuilder
         path.gridStep = Grid;
 
         var instructor = Add<InstructorScript>(Obj(name + " Instructor", parent));
-        instructor.ElementLayer = RayLength;
+        instructor.ElementLayer = 1 << ElementLayer;
         instructor.countCircle = countCircle;
         instructor.cameraPos = new Vector3(0, cameraY, -10);
         instructor.currentPlayer = worker;
@@ -334,7 +336,7 @@ public static class GameplaySceneBuilder
         t.arrayOfInitBlocks = new[] { desk0, desk1 };
         t.belt1Mover = belt1; t.belt3Mover = belt3; t.washingMachine = washer; t.dryingMachine = dryer;
         t.ironning = ironing; t.packingMachine = packing; t.belt2Mover = belt2; t.deliveryBox = finalPoint;
-        t.myLayer = RayLength;
+        t.myLayer = 1 << ElementLayer;
         return lesson;
     }
 }

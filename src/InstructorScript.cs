@@ -176,9 +176,8 @@ public class InstructorScript : MonoBehaviour
         RaycastHit hit;
         if (!stop)
         {
-            // The fourth argument goes to the maxDistance overload, so ElementLayer is taken as a
-            // distance and no layer filtering takes place.
-            if (Physics.Raycast(location, Vector3.forward * 20, out hit, ElementLayer))
+            // Only colliders on ElementLayer are hit, at any distance.
+            if (Physics.Raycast(location, Vector3.forward * 20, out hit, Mathf.Infinity, ElementLayer))
             {
                 if (OrthographicBounds().Contains(location))
                 {

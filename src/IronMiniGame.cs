@@ -103,7 +103,7 @@ public class IronMiniGame : MonoBehaviour
     {
         location = myCamera.ScreenToWorldPoint(Input.mousePosition);
         location.z = transform.position.z;
-        // Blocks a new grab while one is active or after completion.
+        // Blocks a new grab while one is active.
         if (!stop)
         {
             if (currentIron.GetComponent<SpriteRenderer>().bounds.Contains(location))
@@ -137,9 +137,9 @@ public class IronMiniGame : MonoBehaviour
             curPosition = myCamera.ScreenToWorldPoint(curScreenPoint) + offset;
             selectedItem.transform.position = curPosition;
 
-            // Removing an item inside this forward loop shifts the next crease into the current
-            // index, so that crease skips this frame.
-            for (int i = 0; i < arrayOfCreases.Count; i++)
+            // Walks the creases from the end, so removing one does not make the next one skip this
+            // frame.
+            for (int i = arrayOfCreases.Count - 1; i >= 0; i--)
             {
                 SpriteRenderer sr = arrayOfCreases[i];
                 if (sr.bounds.Intersects(selectedItem.GetComponent<BoxCollider2D>().bounds))
@@ -165,7 +165,8 @@ public class IronMiniGame : MonoBehaviour
                         if (arrayOfCreases.Count == 0)
                         {
                             Debug.Log("Mini Game Completed");
-                            stop = true;
+                            // Lets go of the iron, so the next run starts with nothing held.
+                            OnTouchEnded();
                             // Disabling runs OnDisable, which resets the creases and moves on to
                             // the next step.
                             gameObject.SetActive(false);

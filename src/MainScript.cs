@@ -33,6 +33,8 @@ public class MainScript : MonoBehaviour
     [Space(10)] public Text customerCountText;
     public Text coinCountText,TimeCountText;
     private int customerServed;
+    // Coin count-ups still running; the level ends only after the last of them.
+    private int coinCountUps;
     [Header("For The Top GUI")]
     public GameObject topGUIBar;
     public GameObject pauseButton;
@@ -125,27 +127,29 @@ public class MainScript : MonoBehaviour
     }
     IEnumerator AddCoins(int numberOfCoins)
     {
+        coinCountUps++;
 
         // The short wait lets the coin particles start before the counter ticks.
         yield return new WaitForSeconds(0.01f);
 
         SoundManager.instance.PlayEffect(CoinsSound);
-        // The running total is read back from the label, so the label must hold a plain integer;
-        // StartTheGame sets it to "0".
+        // The running total is read back from the label for each coin, so count-ups that overlap
+        // add to each other; the label must hold a plain integer, and StartTheGame sets it to "0".
         int currentCoinsX = int.Parse(coinCountText.text);
         for (int i = 0; i < numberOfCoins; i++)
         {
             // Counts up one coin per 0.01 seconds, so 50 coins take about half a second.
-            currentCoinsX++;
+            currentCoinsX = int.Parse(coinCountText.text) + 1;
             coinCountText.text = currentCoinsX + string.Empty;
             yield return new WaitForSeconds(0.01f);            
         }
         TotalCoinsEarned = currentCoinsX;
         Debug.Log("User Earned Coins Until Now" + currentCoinsX);
+        coinCountUps--;
 
         // The game ends only after the last customer's coins finish counting, not when the
         // customer is counted.
-        if(SelectionScene.numberOfCustomers == customerServed)
+        if(SelectionScene.numberOfCustomers == customerServed && coinCountUps == 0 && GamePlay.instance.GameStates != GameState.End)
         {
             GamePlay.instance.GameStates = GameState.End;
         }

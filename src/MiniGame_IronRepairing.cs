@@ -300,6 +300,9 @@ public class MiniGame_IronRepairing : MonoBehaviour {
                         indicator.transform.DOPause();
                         indicator.SetActive(false);
                         SoundManager.instance.PlayEffect(SoundManager.instance.arrayOfCheerUps[UnityEngine.Random.Range(0, SoundManager.instance.arrayOfCheerUps.Length)]);
+                        foreach (SpriteRenderer rend in temp.GetComponentsInChildren<SpriteRenderer>()) {
+                            rend.sortingOrder -= 100;
+                        }
 
 
                         temp.transform.DORotate(new Vector3(0, 0, -56.19f), 1f);
@@ -328,6 +331,9 @@ public class MiniGame_IronRepairing : MonoBehaviour {
                         indicator.transform.DOPause();
                         indicator.SetActive(false);
                         SoundManager.instance.PlayEffect(SoundManager.instance.arrayOfCheerUps[UnityEngine.Random.Range(0, SoundManager.instance.arrayOfCheerUps.Length)]);
+                        foreach (SpriteRenderer rend in temp.GetComponentsInChildren<SpriteRenderer>()) {
+                            rend.sortingOrder -= 100;
+                        }
 
 
                         temp.transform.DORotate(new Vector3(0, 0, -114.1f), 1f);
@@ -347,12 +353,6 @@ public class MiniGame_IronRepairing : MonoBehaviour {
                                             temp.transform.DOMoveX(-8f, 1f).OnComplete(() => {
                                                 stop = false;
                                                 arrayOfObjectsToPutOnBowl.Remove(temp);
-
-                                                // Moves the powder and paste layers under the
-                                                // mixture, so dipping the sponge hides them together
-                                                // with the mixture's own children.
-                                                mainBowl.transform.Find("PowderLayer").transform.parent = mixtureRenderer.transform;
-                                                mainBowl.transform.Find("ToothPasteLayer").transform.parent = mixtureRenderer.transform;
 
                                                 CheckTheEnd();
                                             });
@@ -557,6 +557,11 @@ public class MiniGame_IronRepairing : MonoBehaviour {
 
     void CheckTheEnd() {
         if (arrayOfObjectsToPutOnBowl.Count == 0) {
+            // Moves the powder and paste layers under the mixture once all ingredients are in,
+            // whatever their order, so dipping the sponge hides them together with the mixture's
+            // own children.
+            mainBowl.transform.Find("PowderLayer").transform.parent = mixtureRenderer.transform;
+            mainBowl.transform.Find("ToothPasteLayer").transform.parent = mixtureRenderer.transform;
             loadingBarBg.SetActive(true);
             // Lifts the spoon out of its parent to the grandparent, so the local jump below is
             // measured in the grandparent's space.

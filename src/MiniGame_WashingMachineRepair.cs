@@ -363,6 +363,9 @@ public class MiniGame_WashingMachineRepair : MonoBehaviour {
 							selectedItem = null;
 
 							temp.transform.GetChild(0).gameObject.SetActive(false);
+							foreach (SpriteRenderer rend in temp.GetComponentsInChildren<SpriteRenderer>()) {
+								rend.sortingOrder -= 100;
+							}
 							stop = false;
 
 							temp.transform.DOLocalMove(new Vector3(0.37f, -0.25f, 0f), 1);
@@ -434,8 +437,9 @@ public class MiniGame_WashingMachineRepair : MonoBehaviour {
 					foreach (SpriteRenderer rend in renderers) {
 						rend.sortingOrder -= 100;
 					}
+					// Set before the jump, so the glass cannot be picked again while it lands.
+					isCleanGlassPlaced = true;
 					temp.transform.DOLocalJump(new Vector3(1.352f, -0.105f, 0f), 1, 1, 1f).OnComplete(() => {
-						isCleanGlassPlaced = true;
 						doorUpperLayer.transform.DOLocalMoveX(-4.75f, 1);
 					});
 				}
@@ -535,6 +539,9 @@ public class MiniGame_WashingMachineRepair : MonoBehaviour {
 							selectedItem = null;
 
 							temp.transform.GetChild(0).gameObject.SetActive(false);
+							foreach (SpriteRenderer rend in temp.GetComponentsInChildren<SpriteRenderer>()) {
+								rend.sortingOrder -= 100;
+							}
 							stop = false;
 
 							temp.transform.DOLocalMove(new Vector3(0.37f, -0.25f, 0f), 1);
@@ -568,7 +575,8 @@ public class MiniGame_WashingMachineRepair : MonoBehaviour {
 			if (selectedItem.name == screwDriver.name) {
 				selectedItem.transform.GetChild(0).gameObject.SetActive(false);
 			}
-			indicator.transform.DOPause();
+			// Killed, not paused: the next pickup starts a new looping tween.
+			indicator.transform.DOKill();
 			indicator.SetActive(false);
 			SoundManager.instance.StopLoop();
 			SpriteRenderer[] renderers = selectedItem.GetComponentsInChildren<SpriteRenderer>();

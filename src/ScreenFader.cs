@@ -26,8 +26,9 @@ public class ScreenFader : MonoBehaviour
 	void OnGUI()
 	{
 		// At FadingSpeed 0.8 a full fade takes 1.25 s. OnGUI can run more than once per frame, so
-		// the fade can go faster.
-		alpha += FadingDirection * FadingSpeed * Time.deltaTime;
+		// the alpha moves only on the repaint event, once a frame.
+		if (Event.current.type == EventType.Repaint)
+			alpha += FadingDirection * FadingSpeed * Time.deltaTime;
 		alpha = Mathf.Clamp01(alpha);
 
 		GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, alpha);

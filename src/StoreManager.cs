@@ -508,10 +508,10 @@ public class StoreManager : MonoBehaviour
 			Image currentWashMachine = EventSystem.current.currentSelectedGameObject.transform.GetChild (0).GetComponent<Image> ();
 			for (int i = 0; i < 3; i++)
 			{
-				// If the slot already shows a different washer model, that model goes back into
-				// its owned count before being replaced; matching is by sprite name, so icons need
-				// distinct names, and an empty slot matches none of them.
-				if (currentWashMachine.sprite.name == washingMachineIcon [i].name && currentWashMachine.sprite.name != washingMachineIcon [selectedMachineNumber].name)
+				// If the slot already shows a washer model, even the selected one, that model goes
+				// back into its owned count before being replaced; matching is by sprite name, so
+				// icons need distinct names, and an empty slot matches none of them.
+				if (currentWashMachine.sprite.name == washingMachineIcon [i].name)
 				{
 					PlayerPrefs.SetInt ("washingMachine" + i, PlayerPrefs.GetInt ("washingMachine" + i) + 1);
 					break;
@@ -549,7 +549,7 @@ public class StoreManager : MonoBehaviour
 				Image currentWashMachine = EventSystem.current.currentSelectedGameObject.transform.GetChild (0).GetComponent<Image> ();
 				for (int i = 0; i < 3; i++)
 				{
-					if (currentWashMachine.sprite.name == washingMachineIcon [i].name && currentWashMachine.sprite.name != washingMachineIcon [selectedMachineNumber].name)
+					if (currentWashMachine.sprite.name == washingMachineIcon [i].name)
 					{
 						PlayerPrefs.SetInt ("washingMachine" + i, PlayerPrefs.GetInt ("washingMachine" + i) + 1);
 						break;
@@ -654,7 +654,7 @@ public class StoreManager : MonoBehaviour
 		}
 
 		// Same rules as the washer placement: an owned dryer of the selected model is used first,
-		// and any other dryer already in the slot is returned to its owned count.
+		// and the dryer already in the slot is returned to its owned count.
 		if (PlayerPrefs.GetInt ("dryingMachine" + selectedDryerMachineNumber) >= 1)
 		{
 			PlayerPrefs.SetInt ("dryingMachine" + selectedDryerMachineNumber, PlayerPrefs.GetInt ("dryingMachine" + selectedDryerMachineNumber) - 1);
@@ -662,7 +662,7 @@ public class StoreManager : MonoBehaviour
 			Image currentWashMachine = EventSystem.current.currentSelectedGameObject.transform.GetChild (0).GetComponent<Image> ();
 			for (int i = 0; i < 3; i++)
 			{
-				if (currentWashMachine.sprite.name == dryingMachineIcon [i].name && currentWashMachine.sprite.name != dryingMachineIcon [selectedDryerMachineNumber].name)
+				if (currentWashMachine.sprite.name == dryingMachineIcon [i].name)
 				{
 					PlayerPrefs.SetInt ("dryingMachine" + i, PlayerPrefs.GetInt ("dryingMachine" + i) + 1);
 					break;
@@ -698,7 +698,7 @@ public class StoreManager : MonoBehaviour
 				Image currentWashMachine = EventSystem.current.currentSelectedGameObject.transform.GetChild (0).GetComponent<Image> ();
 				for (int i = 0; i < 3; i++)
 				{
-					if (currentWashMachine.sprite.name == dryingMachineIcon [i].name && currentWashMachine.sprite.name != dryingMachineIcon [selectedDryerMachineNumber].name)
+					if (currentWashMachine.sprite.name == dryingMachineIcon [i].name)
 					{
 						PlayerPrefs.SetInt ("dryingMachine" + i, PlayerPrefs.GetInt ("dryingMachine" + i) + 1);
 						break;

@@ -92,9 +92,8 @@ public class TutorialScript : MonoBehaviour {
 		// ignored.
 		if (!stop) {
 			RaycastHit hit;
-			// The int argument here is the ray length, not a layer mask, because of the overload
-			// this argument order selects.
-			bool isHitOne = Physics.Raycast(location, Vector3.forward * 20f, out hit,(int)myLayer);
+			// Only colliders on myLayer are hit, at any distance.
+			bool isHitOne = Physics.Raycast(location, Vector3.forward * 20f, out hit, Mathf.Infinity, (int)myLayer);
 
 			// Steps 0 to 12 in order: pick a starting basket, belt 1, down button, belt 3, washer
 			// in and out, dryer in and out, the item held, packer, up button, belt 2, then

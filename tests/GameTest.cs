@@ -42,6 +42,14 @@ public abstract class GameTest : IDisposable
         Run("wait 0.5", "click StartButton", "wait 0.6");
     }
 
+    /// <summary>A collider on the Default layer just in front of the point (x, y), as scenery would be.</summary>
+    protected static void ShadeOver(float x, float y)
+    {
+        var shade = new GameObject("Shade");
+        shade.transform.position = new Vector3(x, y, -4);
+        shade.AddComponent<BoxCollider>().size = Vector3.one;
+    }
+
     protected void Run(params string[] commands)
     {
         foreach (string c in commands) Host.Run(c);

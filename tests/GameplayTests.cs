@@ -68,6 +68,7 @@ public class GameplayTests : GameTest
     {
         Boot(Seeded);
         StartLevel(2, 3, 60, 240);
+        ShadeOver(2.24f, -2.02f); // the tap's ray passes colliders off the stations' layer
         Run("tap 2.24 -2.02", "tap 2.24 -2.02", "tap 3.6 -3.2", "tap 0.6 -3.6", "tap 3.6 -3.2", "tap 0.6 -3.6", "tap 3.6 -3.2",
             "tap 0.6 -3.6", "tap 3.6 -3.2", "tap 0.6 -3.6", "tap 3.6 -3.2");
         var route = Top();
@@ -200,6 +201,26 @@ public class GameplayTests : GameTest
         Run("click LaterButton");
         Assert.Null(Find("RateUsPopUp"));
         Assert.Equal(0, PlayerPrefs.GetInt("IsWeRated"));
+    }
+
+    [Fact]
+    public void CoinsOfTwoCustomersPaidCloseTogetherAddUpAndEndTheLevelOnce()
+    {
+        Boot(Seeded);
+        StartLevel(2, 2, 40, 240);
+        var main = MainScript.instance;
+        // As two deliveries do: the second count-up starts while the first still runs.
+        main.OneMoreCustomerServed();
+        main.AddCoinsToMainCounter(30);
+        Run("wait 0.2");
+        main.OneMoreCustomerServed();
+        main.AddCoinsToMainCounter(10);
+        Run("wait 5");
+        Assert.Equal("40", main.coinCountText.text);
+        Assert.Equal(40, main.TotalCoinsEarned);
+        Assert.Single(System.Text.RegularExpressions.Regex.Matches(Output, "Ending state"));
+        Assert.NotNull(Find("WinningPage"));
+        Assert.Equal(40, PlayerPrefs.GetInt("coins"));
     }
 
     [Fact]

@@ -31,6 +31,8 @@ public class LessonTests : GameTest
         Assert.True(IronMiniGame.isMiniGameOn);
         Run(IronOverCreases, "wait 1");
         Assert.False(IronMiniGame.isMiniGameOn);
+        // Finished mid-drag, the iron is let go: back at its own sorting order for the next run.
+        Assert.Equal(20, MainScript.instance.ironMiniGame.GetComponent<IronMiniGame>().arrayOfIrons[0].GetComponent<SpriteRenderer>().sortingOrder);
         Assert.Equal(9, Step());
         Run("tap -4 -10.95", "wait 2.5", "tap 3.45 -8.47", "wait 4");
         Assert.Equal(11, Step());
@@ -52,6 +54,7 @@ public class LessonTests : GameTest
         Run("wait 6", "tap 2.24 -2.02", "tap 1.2 -0.03", "wait 1");
         Assert.Equal(0, Step());
         Assert.False(MainScript.instance.currentPlayer.GetComponent<LaundryGirlController>().hasBox);
+        ShadeOver(-1.02f, -0.03f); // the tap's ray passes colliders off the lesson's layer
         Run("tap -1.02 -0.03", "wait 2", "tap -1.83 -2.81", "tap 3.31 1.53", "wait 1");
         Assert.Equal(1, Step());
         Assert.Equal(0f, Camera.main.transform.position.y);

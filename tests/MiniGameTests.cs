@@ -105,8 +105,10 @@ public class MiniGameTests : GameTest
         Assert.False(g.mixtureRenderer.gameObject.activeSelf);
         Assert.Equal(0f, paste.color.a);
         Assert.True(main.MiniGame1.activeSelf);
-        // Ingredients in: sponge and towel still wait for the stirring.
-        Run(PourAll);
+        // Ingredients in, in any order (here the tooth paste first): sponge and towel still wait for the stirring.
+        Run(PourAll[4], PourAll[5], PourAll[0], PourAll[1], PourAll[2], PourAll[3]);
+        Assert.Empty(g.arrayOfObjectsToPutOnBowl);
+        Assert.Equal(1.1f, g.mixtureRenderer.transform.Find("PowderLayer").localScale.x, 2);
         Run(D(5.5f, -2.85f, -0.2f, -1.6f, 3.8f, -1.2f, 3.3f, -1), D(5.5f, -3.95f, 3.8f, -1.2f, 3.3f, -1));
         Assert.Equal(0f, paste.color.a);
         Assert.Equal(0f, g.loadingBarFill.fillAmount);

@@ -200,19 +200,22 @@ public class SelectionTests : GameTest
     [InlineData("DryersButton", "DryerPage", "dryingMachine", "dryingMachineAtPlace")]
     public void MachineSlotUsesAnOwnedOneFirstReturnsTheReplacedAndFailsWithTooFewCoins(string pageButton, string page, string owned, string atPlace)
     {
-        ToSelection("coins int 999", owned + "1 int 1");
+        ToSelection("coins int 999", owned + "1 int 2");
         Run("click StoreButton", "click " + pageButton, $"click {page}/Model1", "click PlaceContainer/Slot0");
         Assert.Equal(999, Coins);
         Assert.Equal(1, PlayerPrefs.GetInt(atPlace + "0"));
-        Assert.Equal(0, PlayerPrefs.GetInt(owned + "1"));
+        Assert.Equal(1, PlayerPrefs.GetInt(owned + "1"));
         Assert.Equal(1, PlayerPrefs.GetInt(owned + "0"));
         Assert.False(Active("SuccessLine") || Active("LoseLine"));
+        // The same model into the slot that holds it: the one taken out goes back.
+        Run($"click {page}/Model1", "click PlaceContainer/Slot0");
+        Assert.Equal(1, PlayerPrefs.GetInt(owned + "1"));
 
-        Run($"click {page}/Model1", "click PlaceContainer/Slot2");
+        Run($"click {page}/Model2", "click PlaceContainer/Slot2");
         Assert.Equal(999, Coins);
         Assert.Equal(-1, PlayerPrefs.GetInt(atPlace + "2"));
         Assert.True(Active("LoseLine") && Active("CloseButton"));
-        Assert.True(Interactable(page + "/Model1"));
+        Assert.True(Interactable(page + "/Model2"));
     }
 
     // Job 14

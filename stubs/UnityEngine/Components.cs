@@ -120,15 +120,15 @@ namespace UnityEngine
 
     public static class Physics
     {
-        /// <summary>The nearest active, enabled BoxCollider the ray meets within maxDistance.</summary>
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
+        /// <summary>The nearest active, enabled BoxCollider on a layer of the mask that the ray meets within maxDistance.</summary>
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
             hitInfo = default;
             Vector3 d = direction.normalized;
             float best = float.MaxValue;
             foreach (var go in Engine.objects.ToArray())
             {
-                if (!go.activeInHierarchy) continue;
+                if (!go.activeInHierarchy || (layerMask & (1 << go.layer)) == 0) continue;
                 foreach (var col in go.components.OfType<BoxCollider>())
                 {
                     if (!col.enabled || !Slab(origin, d, col.bounds, out float t) || t > maxDistance || t >= best) continue;
@@ -208,6 +208,15 @@ namespace UnityEngine
         public static Color lastDrawnColor { get; private set; }
         public static void DrawTexture(Rect position, Texture image) => lastDrawnColor = color;
     }
+
+    /// <summary>The GUI event being handled: the host's one OnGUI call a frame is the repaint.</summary>
+    public sealed class Event
+    {
+        public static Event current { get; } = new Event();
+        public EventType type => EventType.Repaint;
+    }
+
+    public enum EventType { Repaint }
 
     public static class Debug
     {

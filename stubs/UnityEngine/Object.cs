@@ -63,6 +63,7 @@ namespace UnityEngine
         internal bool activeSelfFlag = true;
         internal bool keepOnLoad;
         public string tag = "Untagged";
+        public int layer;
 
         public GameObject(string name)
         {
