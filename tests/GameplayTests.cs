@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 15-22 and 26 on the gameplay scene (level 2 unless said otherwise).</summary>
+/// <summary>The gameplay scene (level 2 unless said otherwise).</summary>
 public class GameplayTests : GameTest
 {
     static OrderController DeskBucket() => Find<OrderController>("DeliveryPoint (0)/DeskPoint/Bucket");

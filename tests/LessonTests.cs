@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 25: the level-1 lesson, each step taking only its own tap.</summary>
+/// <summary>The level-1 lesson, each step taking only its own tap.</summary>
 public class LessonTests : GameTest
 {
     /// <summary>The lesson step whose dialog is shown.</summary>

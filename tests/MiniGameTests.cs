@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 23 and 24: the iron-repair and washer-repair mini-games of the gameplay scene. Drag points
+/// The iron-repair and washer-repair mini-games of the gameplay scene. Drag points
 /// are local to the mini-game's root, which sits on the bottom screen: world = (x, y - 10).
 /// </summary>
 public class MiniGameTests : GameTest

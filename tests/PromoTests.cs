@@ -7,7 +7,7 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 6 through the promo-image server stand-in (python3 -m http.server) on a free port.</summary>
+/// <summary>The promo image, through the promo-image server stand-in (python3 -m http.server) on a free port.</summary>
 public class PromoTests : GameTest
 {
     sealed class AdServer : IDisposable

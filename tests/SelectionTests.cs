@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Scene 1, selection: jobs 7-14 through the real scene, then the rules they rest on.</summary>
+/// <summary>Scene 1, selection, through the real scene, then the rules it rests on.</summary>
 public class SelectionTests : GameTest
 {
     /// <summary>Boots home with these prefs and plays into the selection scene.</summary>
@@ -19,7 +19,6 @@ public class SelectionTests : GameTest
     static bool Interactable(string name) => Find<Button>(name).interactable;
     static float X(string name) => Find(name).transform.localPosition.x;
 
-    // Job 7
     [Fact]
     public void FirstLaunchSeedsDefaultsAndShowsInterstitial()
     {
@@ -42,7 +41,6 @@ public class SelectionTests : GameTest
         Assert.False(PlayerPrefs.HasKey("washMachineAtPlace1"));
     }
 
-    // Job 8
     [Fact]
     public void LeftAndRightMoveThePanelsBy960()
     {
@@ -66,7 +64,6 @@ public class SelectionTests : GameTest
         Assert.Equal(new[] { -1920f, -960f, 0f }, new[] { X("Panel1"), X("Panel2"), X("Panel3") });
     }
 
-    // Job 9
     [Fact]
     public void OpenLevelSetsItsSettingsShowsVideoAdAndLoadsGameplay()
     {
@@ -87,7 +84,6 @@ public class SelectionTests : GameTest
         Assert.False(Interactable("Level3Button"));
     }
 
-    // Job 10
     [Fact]
     public void StoreOpensEachPageGoesBackAndCloses()
     {
@@ -121,7 +117,7 @@ public class SelectionTests : GameTest
         Assert.False(Interactable("IronPage/Item1"));
     }
 
-    // Job 11: each decoration page has the same three branches.
+    // Each decoration page has the same three branches.
     [Theory]
     [InlineData("IronSheetsButton", "IronSheetPage", "ironSheetNumberBought", "selectIronSheetNumber")]
     [InlineData("FloorsButton", "FloorPage", "floorNumberBought", "selectedFloorNumber")]
@@ -152,7 +148,6 @@ public class SelectionTests : GameTest
         Assert.False(Interactable(page + "/Item0"));
     }
 
-    // Job 12
     [Fact]
     public void IronBuysAtItsPriceReselectsFreeAndFailsWithTooFewCoins()
     {
@@ -171,7 +166,6 @@ public class SelectionTests : GameTest
         Assert.True(Interactable("IronPage/Item1"));
     }
 
-    // Job 13
     [Theory]
     [InlineData("WashersButton", "WasherPage", "washMachineAtPlace", "WasherIcon")]
     [InlineData("DryersButton", "DryerPage", "dryingMachineAtPlace", "DryerIcon")]
@@ -218,7 +212,6 @@ public class SelectionTests : GameTest
         Assert.True(Interactable(page + "/Model2"));
     }
 
-    // Job 14
     [Fact]
     public void EscapeReturnsHome()
     {
