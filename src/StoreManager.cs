@@ -373,19 +373,19 @@ public class StoreManager : MonoBehaviour
 	public void BuyIronAt (int x)
 	{
 		int totalCoins = PlayerPrefs.GetInt ("coins");
-		int iOSPrice = 0;
+		int ironPrice = 0;
 
 		// Iron prices follow the index: 500, 1000 or 1500; any other index keeps price 0 and is
 		// bought for free.
 		switch (x) {
 		case 0:
-			iOSPrice = 500;
+			ironPrice = 500;
 			break;
 		case 1:
-			iOSPrice = 1000;
+			ironPrice = 1000;
 			break;
 		case 2:
-			iOSPrice = 1500;
+			ironPrice = 1500;
 			break;
 		default:
 			break;
@@ -395,10 +395,10 @@ public class StoreManager : MonoBehaviour
 		if (PlayerPrefs.GetInt ("IronObjectBought" + x) == 0) 
 		{
 			// Check for total coins
-			if (totalCoins >= iOSPrice)
+			if (totalCoins >= ironPrice)
 			{
 				// Update Total Coins
-				totalCoins = totalCoins - iOSPrice;
+				totalCoins = totalCoins - ironPrice;
 				PlayerPrefs.SetInt ("coins", totalCoins);
 
 
@@ -477,19 +477,19 @@ public class StoreManager : MonoBehaviour
 	public void SetWashingMachineToPlace (int x)
 	{
 		int totalCoins = PlayerPrefs.GetInt ("coins");
-		int iOSPrice = 0;
+		int machinePrice = 0;
 
 		// Prices follow the model index: 0 costs 500, 1 costs 1000, 2 costs 1500; any other index
 		// keeps price 0 and is placed for free.
 		switch (selectedMachineNumber) {
 		case 0:
-			iOSPrice = 500;
+			machinePrice = 500;
 			break;
 		case 1:
-			iOSPrice = 1000;
+			machinePrice = 1000;
 			break;
 		case 2:
-			iOSPrice = 1500;
+			machinePrice = 1500;
 			break;
 		default:
 			break;
@@ -540,10 +540,10 @@ public class StoreManager : MonoBehaviour
 
 			// Buying straight into a slot charges the price but never adds to the owned count,
 			// since the machine goes directly into the slot.
-			if (totalCoins >= iOSPrice)
+			if (totalCoins >= machinePrice)
 			{
 				// Update Total Coins
-				totalCoins = totalCoins - iOSPrice;
+				totalCoins = totalCoins - machinePrice;
 				PlayerPrefs.SetInt ("coins", totalCoins);
 
 				Image currentWashMachine = EventSystem.current.currentSelectedGameObject.transform.GetChild (0).GetComponent<Image> ();
@@ -576,7 +576,7 @@ public class StoreManager : MonoBehaviour
 
 				ShowPurchaseSuccessPopUp ();
 			}
-			else if (totalCoins < iOSPrice)
+			else if (totalCoins < machinePrice)
 			{
 
 				for (int i = 0; i < arrayOfWashingMachineButtons.Length; i++)
@@ -636,18 +636,18 @@ public class StoreManager : MonoBehaviour
 	public void SetDryingMachineToPlace (int x)
 	{
 		int totalCoins = PlayerPrefs.GetInt ("coins");
-		int iOSPrice = 0;
+		int machinePrice = 0;
 
 		// Dryer prices use the same table as washers: 500, 1000 and 1500 for models 0, 1 and 2.
 		switch (selectedDryerMachineNumber) {
 		case 0:
-			iOSPrice = 500;
+			machinePrice = 500;
 			break;
 		case 1:
-			iOSPrice = 1000;
+			machinePrice = 1000;
 			break;
 		case 2:
-			iOSPrice = 1500;
+			machinePrice = 1500;
 			break;
 		default:
 			break;
@@ -659,18 +659,18 @@ public class StoreManager : MonoBehaviour
 		{
 			PlayerPrefs.SetInt ("dryingMachine" + selectedDryerMachineNumber, PlayerPrefs.GetInt ("dryingMachine" + selectedDryerMachineNumber) - 1);
 
-			Image currentWashMachine = EventSystem.current.currentSelectedGameObject.transform.GetChild (0).GetComponent<Image> ();
+			Image currentDryingMachine = EventSystem.current.currentSelectedGameObject.transform.GetChild (0).GetComponent<Image> ();
 			for (int i = 0; i < 3; i++)
 			{
-				if (currentWashMachine.sprite.name == dryingMachineIcon [i].name)
+				if (currentDryingMachine.sprite.name == dryingMachineIcon [i].name)
 				{
 					PlayerPrefs.SetInt ("dryingMachine" + i, PlayerPrefs.GetInt ("dryingMachine" + i) + 1);
 					break;
 				}
 			}
 
-			currentWashMachine.sprite = dryingMachineIcon [selectedDryerMachineNumber];
-			currentWashMachine.enabled = true;
+			currentDryingMachine.sprite = dryingMachineIcon [selectedDryerMachineNumber];
+			currentDryingMachine.enabled = true;
 
 
 			PlayerPrefs.SetInt ("dryingMachineAtPlace" + x, selectedDryerMachineNumber);
@@ -689,24 +689,24 @@ public class StoreManager : MonoBehaviour
 		else
 		{
 
-			if (totalCoins >= iOSPrice)
+			if (totalCoins >= machinePrice)
 			{
 				// Update Total Coins
-				totalCoins = totalCoins - iOSPrice;
+				totalCoins = totalCoins - machinePrice;
 				PlayerPrefs.SetInt ("coins", totalCoins);
 
-				Image currentWashMachine = EventSystem.current.currentSelectedGameObject.transform.GetChild (0).GetComponent<Image> ();
+				Image currentDryingMachine = EventSystem.current.currentSelectedGameObject.transform.GetChild (0).GetComponent<Image> ();
 				for (int i = 0; i < 3; i++)
 				{
-					if (currentWashMachine.sprite.name == dryingMachineIcon [i].name)
+					if (currentDryingMachine.sprite.name == dryingMachineIcon [i].name)
 					{
 						PlayerPrefs.SetInt ("dryingMachine" + i, PlayerPrefs.GetInt ("dryingMachine" + i) + 1);
 						break;
 					}
 				}
 
-				currentWashMachine.sprite = dryingMachineIcon [selectedDryerMachineNumber];
-				currentWashMachine.enabled = true;
+				currentDryingMachine.sprite = dryingMachineIcon [selectedDryerMachineNumber];
+				currentDryingMachine.enabled = true;
 
 				PlayerPrefs.SetInt ("dryingMachineAtPlace" + x, selectedDryerMachineNumber);
 
@@ -725,7 +725,7 @@ public class StoreManager : MonoBehaviour
 
 				ShowPurchaseSuccessPopUp ();
 			}
-			else if (totalCoins < iOSPrice)
+			else if (totalCoins < machinePrice)
 			{
 
 				for (int i = 0; i < arrayOfDryerMachineButtons.Length; i++)
