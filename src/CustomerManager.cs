@@ -118,18 +118,18 @@ public class CustomerManager : MonoBehaviour
     bool isAllQueueFilled()
     {
         int arrayOfQueueSize = arrayOfQueues.Length;
-        int queueTrous = 0;
+        int filledQueues = 0;
         for (int i = 0; i < arrayOfQueueSize; i++)
         {
             // A line counts as full only at exactly QueueLineLimit, matching the >= check used
             // when picking a line, since lines never grow past the limit.
             if (arrayOfQueues[i].Count == QueueLineLimit)
             {
-                queueTrous++;
+                filledQueues++;
             }
         }
 
-        if (queueTrous == arrayOfQueueSize)
+        if (filledQueues == arrayOfQueueSize)
         {
             return true;
         }

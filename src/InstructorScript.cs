@@ -446,10 +446,10 @@ public class InstructorScript : MonoBehaviour
 	                    currentPlayer.GetComponent<LaundryGirlController>().myBucket= null;
 	                    currentPlayer.GetComponent<LaundryGirlController>().hasBox = false;
 
-	                    var cutomerObject = Bucket.GetComponent<OrderController>().personWhosOrder;
+	                    var customerObject = Bucket.GetComponent<OrderController>().personWhosOrder;
 	                    // The customer goes back into the waiting queue until the packed bucket is
 	                    // picked up.
-	                    CustomerManager.instance.AddCustomerToLastQueue(cutomerObject.transform);
+	                    CustomerManager.instance.AddCustomerToLastQueue(customerObject.transform);
 	                   
 	                    // A jump to its own position is only a short hop animation; wrapping and
 	                    // the belt hand-off wait for it to finish.
@@ -507,24 +507,24 @@ public class InstructorScript : MonoBehaviour
 	                }
 	                if (!currentPlayer.GetComponent<LaundryGirlController>().hasBox)
 	                {
-	                    var myChilBox = currentPathElement.GetComponent<TowardsItemMover>().bucketObject;
-	                    if(myChilBox!=null)
+	                    var myChildBox = currentPathElement.GetComponent<TowardsItemMover>().bucketObject;
+	                    if(myChildBox!=null)
 	                    {
-	                        currentPlayer.GetComponent<LaundryGirlController>().myBucket = myChilBox;
+	                        currentPlayer.GetComponent<LaundryGirlController>().myBucket = myChildBox;
 	                        currentPlayer.GetComponent<LaundryGirlController>().PickUpTheBox();
 	                        currentPathElement.GetComponent<TowardsItemMover>().bucketObject = null;
 	                        currentPlayer.GetComponent<LaundryGirlController>().hasBox = true;
 	                        
-	                        var rendererser = myChilBox.GetComponentsInChildren<SpriteRenderer>();
-	                        foreach (var item in rendererser)
+	                        var renderers = myChildBox.GetComponentsInChildren<SpriteRenderer>();
+	                        foreach (var item in renderers)
 	                            item.sortingOrder = item.sortingOrder+50;
 	                        
 	                        // The customer moves to z 10 over three seconds and is only then taken
 	                        // out of the queue.
-	                        myChilBox.GetComponent<OrderController>().personWhosOrder.transform.DOMoveZ(10,3)
+	                        myChildBox.GetComponent<OrderController>().personWhosOrder.transform.DOMoveZ(10,3)
 	                            .OnComplete(() =>
 	                            {
-	                                CustomerManager.instance.ReArrangeQueue(myChilBox.GetComponent<OrderController>().personWhosOrder.transform);
+	                                CustomerManager.instance.ReArrangeQueue(myChildBox.GetComponent<OrderController>().personWhosOrder.transform);
 	                            });
 
 	                    }

@@ -15,7 +15,7 @@ public class LoadImage : MonoBehaviour
     void Start()
     {
         StartCoroutine(LoadImageInternet());
-        StartCoroutine(GetTextLInk());
+        StartCoroutine(GetTextLink());
         StartCoroutine(GetTextBool());
         Analytics.init();
     }
@@ -34,7 +34,7 @@ public class LoadImage : MonoBehaviour
 
     }
 
-    IEnumerator GetTextLInk()
+    IEnumerator GetTextLink()
     {
         if(Application.internetReachability != NetworkReachability.NotReachable)
         {

@@ -135,16 +135,16 @@ public class MainScript : MonoBehaviour
         SoundManager.instance.PlayEffect(CoinsSound);
         // The running total is read back from the label for each coin, so count-ups that overlap
         // add to each other; the label must hold a plain integer, and StartTheGame sets it to "0".
-        int currentCoinsX = int.Parse(coinCountText.text);
+        int currentCoins = int.Parse(coinCountText.text);
         for (int i = 0; i < numberOfCoins; i++)
         {
             // Counts up one coin per 0.01 seconds, so 50 coins take about half a second.
-            currentCoinsX = int.Parse(coinCountText.text) + 1;
-            coinCountText.text = currentCoinsX + string.Empty;
+            currentCoins = int.Parse(coinCountText.text) + 1;
+            coinCountText.text = currentCoins + string.Empty;
             yield return new WaitForSeconds(0.01f);            
         }
-        TotalCoinsEarned = currentCoinsX;
-        Debug.Log("User Earned Coins Until Now" + currentCoinsX);
+        TotalCoinsEarned = currentCoins;
+        Debug.Log("User Earned Coins Until Now" + currentCoins);
         coinCountUps--;
 
         // The game ends only after the last customer's coins finish counting, not when the

@@ -23,8 +23,8 @@ public class MiniGame_IronRepairing : MonoBehaviour {
     [Header("For Spoong Working")]
     public GameObject spongObject;
     public SpriteRenderer ironRenderer;
-    bool isSpoongDone;
-    bool isSpoongDipped;
+    bool isSpongeDone;
+    bool isSpongeDipped;
 
     [Header("For Towel Working")]
     public GameObject towelObject;
@@ -174,7 +174,7 @@ public class MiniGame_IronRepairing : MonoBehaviour {
 
                 }
             }
-            else if (!isSpoongDone) {
+            else if (!isSpongeDone) {
                 if (spongObject.GetComponent<SpriteRenderer>().bounds.Contains(location)) {
                     SoundManager.instance.PlayEffect(SoundManager.instance.buttonClick);
 
@@ -186,7 +186,7 @@ public class MiniGame_IronRepairing : MonoBehaviour {
 
                     // Before dipping, the arrow points at the bowl; after dipping, it points at
                     // the iron.
-                    if (!isSpoongDipped) {
+                    if (!isSpongeDipped) {
                         indicator.SetActive(true);
                         indicator.transform.position = new Vector3(-0.52f, -11.39f, -7.5f);
                         indicator.transform.rotation = Quaternion.Euler(new Vector3(0, 0, 130f));
@@ -413,19 +413,19 @@ public class MiniGame_IronRepairing : MonoBehaviour {
                             // the next item.
                             spongObject.transform.DOScale(spongObject.transform.localScale.x - 0.05f, 0.5f).SetLoops(-1);
 
-                            var fr = mainBowl.transform.Find("Front").GetComponent<SpriteRenderer>();
+                            var bowlFront = mainBowl.transform.Find("Front").GetComponent<SpriteRenderer>();
                             // Raises the bowl's front above the sponge while it dips; it is
                             // lowered again after the dip.
-                            fr.sortingOrder += 100;
+                            bowlFront.sortingOrder += 100;
                         });
                     }
                 }
             }
-            else if (!isSpoongDone) {
-                if (!isSpoongDipped) {
+            else if (!isSpongeDone) {
+                if (!isSpongeDipped) {
                     if (mixtureRenderer.bounds.Contains(selectedItem.transform.position)) {
 
-                        isSpoongDipped = true;
+                        isSpongeDipped = true;
                         // i holds the child count taken once, and k walks the children, hiding
                         // each one including the reparented layers.
                         for (int i = mixtureRenderer.transform.childCount, k = 0; k < i; k++) {
@@ -438,8 +438,8 @@ public class MiniGame_IronRepairing : MonoBehaviour {
                         indicator.transform.DOPause();
                         indicator.SetActive(false);
 
-                        var fr = mainBowl.transform.Find("Front").GetComponent<SpriteRenderer>();
-                        fr.sortingOrder -= 100;
+                        var bowlFront = mainBowl.transform.Find("Front").GetComponent<SpriteRenderer>();
+                        bowlFront.sortingOrder -= 100;
 
 
                         indicator.SetActive(true);
@@ -450,13 +450,13 @@ public class MiniGame_IronRepairing : MonoBehaviour {
                 }
                 else {
                     if (ironRenderer.bounds.Contains(selectedItem.transform.position)) {
-                        SpriteRenderer iron = ironRenderer.transform.Find("PasteOnIron").GetComponent<SpriteRenderer>();
+                        SpriteRenderer pasteOnIron = ironRenderer.transform.Find("PasteOnIron").GetComponent<SpriteRenderer>();
                         // Paste alpha rises by 0.01 per frame on the iron, so about 100 frames
                         // from fully clear to opaque.
-                        float ab = iron.color.a;
-                        ab = ab + 0.01f;
-                        iron.color = new Color(1f, 1f, 1f, ab);
-                        if (ab >= 1) {
+                        float alpha = pasteOnIron.color.a;
+                        alpha = alpha + 0.01f;
+                        pasteOnIron.color = new Color(1f, 1f, 1f, alpha);
+                        if (alpha >= 1) {
                             GameObject temp = selectedItem;
                             selectedItem = null;
 
@@ -474,7 +474,7 @@ public class MiniGame_IronRepairing : MonoBehaviour {
 
                                 // The flag is set after the return jump, so the towel cannot be
                                 // grabbed while the sponge is still moving.
-                                isSpoongDone = true;
+                                isSpongeDone = true;
                                 indicator.transform.DOPause();
                                 indicator.SetActive(false);
                                 towelObject.transform.DOLocalMoveX(-0.5f, 1);
@@ -487,13 +487,13 @@ public class MiniGame_IronRepairing : MonoBehaviour {
             }
             else if (!isTowelDone) {
                 if (ironRenderer.bounds.Contains(selectedItem.transform.position)) {
-                    SpriteRenderer iron = ironRenderer.transform.Find("PasteOnIron").GetComponent<SpriteRenderer>();
-                    float ab = iron.color.a;
+                    SpriteRenderer pasteOnIron = ironRenderer.transform.Find("PasteOnIron").GetComponent<SpriteRenderer>();
+                    float alpha = pasteOnIron.color.a;
                     // The towel reverses the sponge, taking off 0.01 alpha per frame until the
                     // paste is gone.
-                    ab = ab - 0.01f;
-                    iron.color = new Color(1f, 1f, 1f, ab);
-                    if (ab <= 0) {
+                    alpha = alpha - 0.01f;
+                    pasteOnIron.color = new Color(1f, 1f, 1f, alpha);
+                    if (alpha <= 0) {
                         GameObject temp = selectedItem;
                         selectedItem = null;
 
