@@ -607,17 +607,17 @@ public class InstructorScript : MonoBehaviour
     /// Loads the bucket into a washer and runs the cycle. The route moves on once the bucket is put
     /// down, and the machine keeps running on its own.
     /// </summary>
-    private IEnumerator startWashingMachine(GameObject x)
+    private IEnumerator startWashingMachine(GameObject machine)
     {
         // Marked busy first so that no pick-up can run while the drop animation is still playing.
-        x.GetComponent<WashingMachineController>().IsMachineWorking = true;
+        machine.GetComponent<WashingMachineController>().IsMachineWorking = true;
         yield return new WaitForSeconds(0.1f);
         currentPlayer.GetComponent<Animator>().Play("PuttingDownBucket");
         yield return new WaitForSeconds(1f);
-        x.transform.Find("Machine").transform.Find("ClothesLayer").gameObject.SetActive(true);
+        machine.transform.Find("Machine").transform.Find("ClothesLayer").gameObject.SetActive(true);
         var Bucket = currentPlayer.GetComponent<LaundryGirlController>().myBucket;
-        x.GetComponent<TowardsItemMover>().bucketObject= Bucket;
-        Bucket.transform.parent = x.GetComponent<TowardsItemMover>().backetPlace;
+        machine.GetComponent<TowardsItemMover>().bucketObject= Bucket;
+        Bucket.transform.parent = machine.GetComponent<TowardsItemMover>().backetPlace;
         Bucket.transform.localPosition = Vector3.zero;
         Bucket.transform.localRotation = Quaternion.Euler(Vector3.zero);
         currentPlayer.GetComponent<LaundryGirlController>().myBucket= null;
@@ -629,32 +629,32 @@ public class InstructorScript : MonoBehaviour
         SendToNextLocation();
         
         yield return new WaitForSeconds(1f);
-        x.GetComponent<Animator>().Play("WashingMachine_Working");
-        x.GetComponent<WashingMachineController>().machineSound.Play();
-        x.GetComponent<WashingMachineController>().machinePS.Play();
-        var currentTimeOfMachine =x.GetComponent<WashingMachineController>().currentTimeOfMachine;
-        x.GetComponent<WashingMachineController>().StartLoadingBar();
+        machine.GetComponent<Animator>().Play("WashingMachine_Working");
+        machine.GetComponent<WashingMachineController>().machineSound.Play();
+        machine.GetComponent<WashingMachineController>().machinePS.Play();
+        var currentTimeOfMachine =machine.GetComponent<WashingMachineController>().currentTimeOfMachine;
+        machine.GetComponent<WashingMachineController>().StartLoadingBar();
         // The extra 0.01 s makes the wait a little longer than the loading bar.
         yield return new WaitForSeconds(currentTimeOfMachine+0.01f);
-        x.GetComponent<WashingMachineController>().ResetLoadingBar();
-        x.GetComponent<Animator>().Play("WashingMachine_Idle");
-        x.GetComponent<WashingMachineController>().machineSound.Stop();
+        machine.GetComponent<WashingMachineController>().ResetLoadingBar();
+        machine.GetComponent<Animator>().Play("WashingMachine_Idle");
+        machine.GetComponent<WashingMachineController>().machineSound.Stop();
         // IsMachineWorking is never cleared here, so the bucket can only be picked up once that
         // flag is reset elsewhere.
-        x.GetComponent<WashingMachineController>().machinePS.Stop();
+        machine.GetComponent<WashingMachineController>().machinePS.Stop();
     }
     /// <summary>
     /// Takes the bucket out of a washer and adds the machine's coins to the bucket value.
     /// </summary>
-    private IEnumerator PickingFromWashingMachine(GameObject x)
+    private IEnumerator PickingFromWashingMachine(GameObject machine)
     {
         yield return new WaitForSeconds(0.1f);
         currentPlayer.GetComponent<Animator>().Play("PuttingDownBucket");
         yield return new WaitForSeconds(1f);
-        var Bucket = x.GetComponent<TowardsItemMover>().bucketObject;
-        x.GetComponent<TowardsItemMover>().bucketObject= null;
+        var Bucket = machine.GetComponent<TowardsItemMover>().bucketObject;
+        machine.GetComponent<TowardsItemMover>().bucketObject= null;
         Bucket.GetComponent<OrderController>().valueOfThisBucket +=
-        x.GetComponent<WashingMachineController>().currentCoinsOfMachine;
+        machine.GetComponent<WashingMachineController>().currentCoinsOfMachine;
         currentPlayer.GetComponent<LaundryGirlController>().myBucket= Bucket;
         currentPlayer.GetComponent<LaundryGirlController>().hasBox = true;
         Bucket.GetComponent<OrderController>().clothObject.SetActive(true);
@@ -665,7 +665,7 @@ public class InstructorScript : MonoBehaviour
         }
         currentPlayer.GetComponent<LaundryGirlController>().PickUpTheBox();
         yield return new WaitForSeconds(1f);
-        x.transform.Find("Machine").transform.Find("ClothesLayer").gameObject.SetActive(false);
+        machine.transform.Find("Machine").transform.Find("ClothesLayer").gameObject.SetActive(false);
         currentPlayer.GetComponent<LaundryGirlController>().SetToIdleState();
 
 
@@ -677,16 +677,16 @@ public class InstructorScript : MonoBehaviour
     /// <summary>
     /// Same flow as startWashingMachine for the dryer; keep the two timings in step.
     /// </summary>
-    private IEnumerator startDryingMachine(GameObject x)
+    private IEnumerator startDryingMachine(GameObject machine)
     {
-        x.GetComponent<DryingMachineController>().IsMachineWorking = true;
+        machine.GetComponent<DryingMachineController>().IsMachineWorking = true;
         yield return new WaitForSeconds(0.1f);
         currentPlayer.GetComponent<Animator>().Play("PuttingDownBucket");
         yield return new WaitForSeconds(1f);
-        x.transform.Find("Machine").transform.Find("ClothesLayer").gameObject.SetActive(true);
+        machine.transform.Find("Machine").transform.Find("ClothesLayer").gameObject.SetActive(true);
         var Bucket = currentPlayer.GetComponent<LaundryGirlController>().myBucket;
-        x.GetComponent<TowardsItemMover>().bucketObject= Bucket;
-        Bucket.transform.parent = x.GetComponent<TowardsItemMover>().backetPlace;
+        machine.GetComponent<TowardsItemMover>().bucketObject= Bucket;
+        Bucket.transform.parent = machine.GetComponent<TowardsItemMover>().backetPlace;
         Bucket.transform.localPosition = Vector3.zero;
         Bucket.transform.localRotation = Quaternion.Euler(Vector3.zero);
         currentPlayer.GetComponent<LaundryGirlController>().myBucket= null;
@@ -698,29 +698,29 @@ public class InstructorScript : MonoBehaviour
         SendToNextLocation();
         
         yield return new WaitForSeconds(1f);
-        x.GetComponent<Animator>().Play("DryerMachine_Working");
-        x.GetComponent<DryingMachineController>().machineSound.Play();
-        x.GetComponent<DryingMachineController>().machinePS.Play();
-        var currentTimeOfMachine = x.GetComponent<DryingMachineController>().currentTimeOfMachine;
-        x.GetComponent<DryingMachineController>().StartLoadingBar();
+        machine.GetComponent<Animator>().Play("DryerMachine_Working");
+        machine.GetComponent<DryingMachineController>().machineSound.Play();
+        machine.GetComponent<DryingMachineController>().machinePS.Play();
+        var currentTimeOfMachine = machine.GetComponent<DryingMachineController>().currentTimeOfMachine;
+        machine.GetComponent<DryingMachineController>().StartLoadingBar();
         yield return new WaitForSeconds(currentTimeOfMachine+0.01f);
-        x.GetComponent<DryingMachineController>().ResetLoadingBar();
-        x.GetComponent<Animator>().Play("DryerMachine_Idle");
-        x.GetComponent<DryingMachineController>().machineSound.Stop();
-        x.GetComponent<DryingMachineController>().machinePS.Stop();
+        machine.GetComponent<DryingMachineController>().ResetLoadingBar();
+        machine.GetComponent<Animator>().Play("DryerMachine_Idle");
+        machine.GetComponent<DryingMachineController>().machineSound.Stop();
+        machine.GetComponent<DryingMachineController>().machinePS.Stop();
     }
     /// <summary>
     /// Same flow as PickingFromWashingMachine for the dryer.
     /// </summary>
-    private IEnumerator PickingFromDryerMachine(GameObject x)
+    private IEnumerator PickingFromDryerMachine(GameObject machine)
     {
         yield return new WaitForSeconds(0.1f);
         currentPlayer.GetComponent<Animator>().Play("PuttingDownBucket");
         yield return new WaitForSeconds(1f);
-        var Bucket = x.GetComponent<TowardsItemMover>().bucketObject;
-        x.GetComponent<TowardsItemMover>().bucketObject= null;
+        var Bucket = machine.GetComponent<TowardsItemMover>().bucketObject;
+        machine.GetComponent<TowardsItemMover>().bucketObject= null;
         Bucket.GetComponent<OrderController>().valueOfThisBucket +=
-            x.GetComponent<DryingMachineController>().currentCoinsOfMachine;
+            machine.GetComponent<DryingMachineController>().currentCoinsOfMachine;
         currentPlayer.GetComponent<LaundryGirlController>().myBucket= Bucket;
         currentPlayer.GetComponent<LaundryGirlController>().hasBox = true;
         Bucket.GetComponent<OrderController>().clothObject.SetActive(true);
@@ -730,7 +730,7 @@ public class InstructorScript : MonoBehaviour
         }
         currentPlayer.GetComponent<LaundryGirlController>().PickUpTheBox();
         yield return new WaitForSeconds(1f);
-        x.transform.Find("Machine").transform.Find("ClothesLayer").gameObject.SetActive(false);
+        machine.transform.Find("Machine").transform.Find("ClothesLayer").gameObject.SetActive(false);
         
         currentPlayer.GetComponent<LaundryGirlController>().SetToIdleState();
         

@@ -34,14 +34,14 @@ public class WashingMachineController : MonoBehaviour {
 		machineCollider = GetComponent <BoxCollider>();
 		// A level of -1 leaves the machine hidden and unclickable. Any other value must be a valid
 		// index into all four arrays.
-		int x = PlayerPrefs.GetInt (playerPrefLinkedWith);
-		if (x != -1) {
+		int currentMachineLevel = PlayerPrefs.GetInt (playerPrefLinkedWith);
+		if (currentMachineLevel != -1) {
 			machine.SetActive (true);
 			machineCollider.enabled = true;
-			machineLayerout.sprite = arrayOfMachineTexture [x];
-			machineCap.sprite = arrayOfMachineCapTexture [x];
-			currentTimeOfMachine = arrayOfPerMachineTime [x];
-			currentCoinsOfMachine = arrayOfPerMachineCoins [x];
+			machineLayerout.sprite = arrayOfMachineTexture [currentMachineLevel];
+			machineCap.sprite = arrayOfMachineCapTexture [currentMachineLevel];
+			currentTimeOfMachine = arrayOfPerMachineTime [currentMachineLevel];
+			currentCoinsOfMachine = arrayOfPerMachineCoins [currentMachineLevel];
 		}
 	}
 
