@@ -51,7 +51,7 @@ public class IronMiniGame : MonoBehaviour
 
         loadingBarBg.SetActive(true);
         // The previous state is saved so OnDisable can restore it rather than forcing Playing.
-        PreviousGamePlay = GamePlay.instance.GameStates;
+        previousGameState = GamePlay.instance.GameStates;
         GamePlay.instance.GameStates = GameState.MiniGame;
         MainScript.instance.pauseButton.SetActive(false);
     }
@@ -98,7 +98,7 @@ public class IronMiniGame : MonoBehaviour
     private Vector3 offset, curScreenPoint, curPosition;
 
     ParticleSystem smokePS;
-    GameState PreviousGamePlay;
+    GameState previousGameState;
     void OnTouchBegin()
     {
         location = myCamera.ScreenToWorldPoint(Input.mousePosition);
@@ -204,7 +204,7 @@ public class IronMiniGame : MonoBehaviour
         isMiniGameOn = false;
         // Advances the instructor whenever the object is disabled, not only on completion.
         myEventInstructor.SendToNextLocation();
-        GamePlay.instance.GameStates = PreviousGamePlay;
+        GamePlay.instance.GameStates = previousGameState;
         arrayOfCreases.Clear();
         currentIron.transform.position = ironOriginalPlace;
 

@@ -59,7 +59,7 @@ public class MiniGame_IronRepairing : MonoBehaviour {
     /// Game state captured in OnEnable and restored in OnDisable, so the game resumes in whatever
     /// state it had before the pause.
     /// </summary>
-    private GameState PreviousGamePlay;
+    private GameState previousGameState;
 
     private void OnEnable() {
         Debug.Log("Mini game is Activated");
@@ -70,7 +70,7 @@ public class MiniGame_IronRepairing : MonoBehaviour {
         transform.localScale = Vector3.one;
         MainScript.instance.topGUIBar.SetActive(false);
         transform.position = new Vector3(myCamera.transform.position.x, myCamera.transform.position.y, transform.position.z);
-        PreviousGamePlay = GamePlay.instance.GameStates;
+        previousGameState = GamePlay.instance.GameStates;
         GamePlay.instance.GameStates = GameState.Pause;
     }
     // Use this for initialization
@@ -552,7 +552,7 @@ public class MiniGame_IronRepairing : MonoBehaviour {
         stop = false;
 
         MainScript.instance.topGUIBar.SetActive(true);
-        GamePlay.instance.GameStates = PreviousGamePlay;
+        GamePlay.instance.GameStates = previousGameState;
     }
 
     void CheckTheEnd() {

@@ -65,7 +65,7 @@ public class MiniGame_WashingMachineRepair : MonoBehaviour {
 	float baseAngle;
 	Vector3 previousAngle = Vector3.zero;
 
-	GameState PreviousGamePlay;
+	GameState previousGameState;
 
 	private void OnEnable() {
 		Debug.Log("Mini game is Activated");
@@ -77,7 +77,7 @@ public class MiniGame_WashingMachineRepair : MonoBehaviour {
 		transform.position = new Vector3(myCamera.transform.position.x, myCamera.transform.position.y, transform.position.z);
 
 		// The prior state is saved before pausing so OnDisable can restore exactly it.
-		PreviousGamePlay = GamePlay.instance.GameStates;
+		previousGameState = GamePlay.instance.GameStates;
 		GamePlay.instance.GameStates = GameState.Pause;
 	}
 
@@ -605,6 +605,6 @@ public class MiniGame_WashingMachineRepair : MonoBehaviour {
 		isMiniGameOn = false;
 		stop = false;
 		MainScript.instance.topGUIBar.SetActive(true);
-		GamePlay.instance.GameStates = PreviousGamePlay;
+		GamePlay.instance.GameStates = previousGameState;
 	}
 }
