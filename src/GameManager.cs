@@ -22,8 +22,8 @@ public class GameManager
         }
     }
 
-    // The promo image; ShowImage casts it to Texture2D.
-    public Texture texture;
+    // The promo image.
+    public Texture2D texture;
     // The link the install button opens.
     public string link;
     // The server's show flag; the image is shown only when it is the string "true".

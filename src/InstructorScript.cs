@@ -124,7 +124,7 @@ public class InstructorScript : MonoBehaviour
     /// </summary>
     public Bounds OrthographicBounds()
     {
-        float aspect = (float) Screen.width / (float) Screen.height;
+        float aspect = (float) Screen.width / Screen.height;
         float size = myCamera.orthographicSize * 2;
         // Depth is zero, so Contains only passes points with the same z as cameraPos.
         Bounds cameraBounds = new Bounds(cameraPos, new Vector3(size * aspect, size, 0));

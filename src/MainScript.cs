@@ -243,7 +243,7 @@ public class MainScript : MonoBehaviour
         pausePage.SetActive(true);        
         // The sliders are found by child name, so renaming them in the pause page breaks this.
         Slider music = pausePage.transform.Find("MusicSlider").GetComponent<Slider>();
-        Slider sound = pausePage.transform.Find("SoundSlider").GetComponent<Slider>(); ;
+        Slider sound = pausePage.transform.Find("SoundSlider").GetComponent<Slider>();
 
         // Setting the sliders here can also raise the change callbacks, which save the same values
         // back.

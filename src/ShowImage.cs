@@ -30,7 +30,7 @@ public class ShowImage : MonoBehaviour {
 
             Debug.Log("inside the function");
             //assign texture 
-            imageToDisplay.GetComponent<Image>().sprite = Sprite.Create((Texture2D)GameManager.Instance.texture, new Rect(0f, 0f, GameManager.Instance.texture.width, GameManager.Instance.texture.height), new Vector2(0, 0));
+            imageToDisplay.GetComponent<Image>().sprite = Sprite.Create(GameManager.Instance.texture, new Rect(0f, 0f, GameManager.Instance.texture.width, GameManager.Instance.texture.height), new Vector2(0, 0));
 
             imageToDisplay.transform.parent.DOLocalMoveX(0, 0.7f).SetDelay(0.2f).SetEase(Ease.OutBack).OnComplete(() =>
             {

@@ -78,44 +78,30 @@ public class TsAdsManager : MonoBehaviour
 
     public void InitializeUnityAds()
     {
-        string gameID = null;
-
-        gameID = AndroidUnityIDLoc;
-
         // On platforms where Unity Ads is not supported, initialisation is skipped.
         if (Advertisement.isSupported)
         {
-            Advertisement.Initialize(gameID);
+            Advertisement.Initialize(AndroidUnityIDLoc);
         }
     }
 
     public void InitializevungleAds()
     {
-        string gameID = null;
+        Debug.Log("gameidf" + AndroidvungleIDLoc);
 
-        gameID = AndroidvungleIDLoc;
-        Debug.Log("gameidf" + gameID);
-
-        Vungle.init(gameID);
+        Vungle.init(AndroidvungleIDLoc);
     }
 
     public static void showvungleAds()
     {
-        string gameID = null;
-
-        gameID = Androidvungleplacement;
-        Debug.Log("gameidP" + gameID);
+        Debug.Log("gameidP" + Androidvungleplacement);
 
         // This takes the placement ID rather than the app ID passed to init.
-        Vungle.playAd(gameID);
+        Vungle.playAd(Androidvungleplacement);
     }
 
     public static void ShowUnityAd()
     {
-        string gameID = null;
-
-        gameID = AndroidUnityIDLoc;
-
         // Nothing happens if no Unity ad is ready yet.
         if (Advertisement.IsReady())
         {
