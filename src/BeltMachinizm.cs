@@ -22,13 +22,13 @@ public class BeltMachinizm : MonoBehaviour {
     public GameObject BeltFullError;
 
     #region Add And Remove From The list
-    public void AddToThisBelt (GameObject temp, int direction) {
-        arrayOfCurrentBuckets.Add(temp);
-        UpdateObjectPositions(temp, direction);
+    public void AddToThisBelt (GameObject bucket, int direction) {
+        arrayOfCurrentBuckets.Add(bucket);
+        UpdateObjectPositions(bucket, direction);
     }
 
-    public void RemoveFromBelt (GameObject temp, int direction) {
-        arrayOfCurrentBuckets.Remove(temp);
+    public void RemoveFromBelt (GameObject bucket, int direction) {
+        arrayOfCurrentBuckets.Remove(bucket);
         UpdateAllBucketPositions(direction);
     }
     #endregion

@@ -16,8 +16,8 @@ public class LevelSelectionButton : MonoBehaviour
     {
         // GetInt returns 0 for a missing key, so the button unlocks only when the key holds 1 or
         // unlockButtonAt is empty.
-        int unlockAvailablity = PlayerPrefs.GetInt(unlockButtonAt);
-        if (unlockAvailablity == 1 || unlockButtonAt == string.Empty)
+        int unlockAvailability = PlayerPrefs.GetInt(unlockButtonAt);
+        if (unlockAvailability == 1 || unlockButtonAt == string.Empty)
         {
             GetComponent<Button>().interactable = true;
             GetComponent<Button>().onClick.AddListener(() => { GoToGamePlayScene(); });
