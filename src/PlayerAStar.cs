@@ -24,7 +24,12 @@ public class PlayerAStar : MonoBehaviour
     /// </summary>
     public void GoTo(TurnToWall target)
     {
-        List<Transform> path = FindPath(NearestTile(), target.transform);
+        List<Transform> tiles = new List<Transform>();
+        foreach (GameObject tile in GameObject.FindGameObjectsWithTag("GridBox"))
+        {
+            tiles.Add(tile.transform);
+        }
+        List<Transform> path = FindPath(tiles, NearestTile(tiles), target.transform);
         if (path == null)
         {
             return;
@@ -62,14 +67,14 @@ public class PlayerAStar : MonoBehaviour
         }
     }
 
-    Transform NearestTile()
+    Transform NearestTile(List<Transform> tiles)
     {
         Transform nearest = null;
-        foreach (GameObject tile in GameObject.FindGameObjectsWithTag("GridBox"))
+        foreach (Transform tile in tiles)
         {
-            if (nearest == null || Distance2D(tile.transform.position, transform.position) < Distance2D(nearest.position, transform.position))
+            if (nearest == null || Distance2D(tile.position, transform.position) < Distance2D(nearest.position, transform.position))
             {
-                nearest = tile.transform;
+                nearest = tile;
             }
         }
         return nearest;
@@ -86,16 +91,11 @@ public class PlayerAStar : MonoBehaviour
     /// A* over the tiles, each step costing its length; returns the tiles to walk through, start
     /// excluded, or null when the target can't be reached.
     /// </summary>
-    List<Transform> FindPath(Transform start, Transform goal)
+    List<Transform> FindPath(List<Transform> tiles, Transform start, Transform goal)
     {
         if (start == null)
         {
             return null;
-        }
-        List<Transform> tiles = new List<Transform>();
-        foreach (GameObject tile in GameObject.FindGameObjectsWithTag("GridBox"))
-        {
-            tiles.Add(tile.transform);
         }
 
         Dictionary<Transform, float> costSoFar = new Dictionary<Transform, float>();
