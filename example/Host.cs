@@ -122,12 +122,13 @@ public static class Host
 
     /// <summary>The active object named so, or whose path ends with the given "A/B" tail.</summary>
     public static GameObject Find(string name) =>
-        Engine.Objects
-            .FirstOrDefault(g => g.activeInHierarchy && ("/" + Path(g.transform)).EndsWith("/" + name));
+        Engine.Objects.FirstOrDefault(g => g.activeInHierarchy && Named(g.transform, name));
 
     public static T Find<T>(string name) where T : Component =>
-        All<T>()
-            .FirstOrDefault(c => c.gameObject.activeInHierarchy && ("/" + Path(c.transform)).EndsWith("/" + name));
+        All<T>().FirstOrDefault(c => c.gameObject.activeInHierarchy && Named(c.transform, name));
+
+    /// <summary>Whether the object is named so, or its path ends with the "A/B" tail.</summary>
+    static bool Named(Transform t, string name) => ("/" + Path(t)).EndsWith("/" + name);
 
     static T[] All<T>() where T : Component => Engine.Objects.SelectMany(g => g.GetComponents<T>()).ToArray();
 
@@ -136,8 +137,7 @@ public static class Host
     /// <summary>Prints the object: active, world position, then each component's public state.</summary>
     public static void Show(string name)
     {
-        GameObject go = Find(name) ?? Engine.Objects
-            .FirstOrDefault(g => ("/" + Path(g.transform)).EndsWith("/" + name));
+        GameObject go = Find(name) ?? Engine.Objects.FirstOrDefault(g => Named(g.transform, name));
         if (go == null) { Console.WriteLine("[show] no object " + name); return; }
         Console.WriteLine(Path(go.transform) + " active=" + go.activeInHierarchy + " position=" + go.transform.position);
         foreach (var c in go.GetComponents<Component>())
