@@ -23,6 +23,15 @@ public class MiniGameTests : GameTest
         Assert.Equal(GameState.Playing, GamePlay.instance.GameStates);
     }
 
+    /// <summary>The mini-game has closed without errors, and play, its state and the top bar are back.</summary>
+    void PlayResumedAfter(GameObject miniGame)
+    {
+        Assert.False(miniGame.activeSelf);
+        Assert.Equal(GameState.Playing, GamePlay.instance.GameStates);
+        Assert.True(main.topGUIBar.activeSelf);
+        Assert.DoesNotContain("[error]", Output);
+    }
+
     static string D(params float[] p) =>
         "drag " + string.Join(" ", p.Select((v, i) => (i % 2 == 1 ? v - 10 : v).ToString(CultureInfo.InvariantCulture)));
 
@@ -83,10 +92,7 @@ public class MiniGameTests : GameTest
         Assert.True(paste.color.a >= 1);
         Run(Towel, "wait 1.5");
         Assert.True(paste.color.a <= 0);
-        Assert.False(main.MiniGame1.activeSelf);
-        Assert.Equal(GameState.Playing, GamePlay.instance.GameStates);
-        Assert.True(main.topGUIBar.activeSelf);
-        Assert.DoesNotContain("[error]", Output);
+        PlayResumedAfter(main.MiniGame1);
     }
 
     [Fact]
@@ -178,10 +184,7 @@ public class MiniGameTests : GameTest
         for (int i = 1; i < 4; i++) Run(Turn(RestX, RestY, Screws[i], false), "wait 1.2");
         Assert.True(Vector3.Distance(new Vector3(1.35f, -10.1f, -5), w.doorUpperLayer.transform.position) < 0.01f);
         Assert.All(w.doorUpperLayer.GetComponentsInChildren<SpriteRenderer>(), s => Assert.True(s.enabled));
-        Assert.False(main.MiniGame2.activeSelf);
-        Assert.Equal(GameState.Playing, GamePlay.instance.GameStates);
-        Assert.True(main.topGUIBar.activeSelf);
-        Assert.DoesNotContain("[error]", Output);
+        PlayResumedAfter(main.MiniGame2);
     }
 
     [Fact]
